@@ -1,0 +1,14 @@
+using mireRa.Shared.Data.Todo;
+using mireRa.Shared.Services.TodoService;
+using nortetix.UI;
+using pE.Extensions.Services.Appl;
+using pE.Services.AppState;
+using pE.Services.GlobalState;
+
+namespace Extensions.Services.GlobalState {
+    /// <summary>
+    /// Holds no members. It only pulls in to-do namespaces.
+    /// </summary>
+    class GlobalStateModel {
+    }
+}
