@@ -116,6 +116,15 @@ public partial class P11Checkbox<TValue> : ComponentBase
         }
     }
 
+    /// <summary>
+    /// The box is checked only for a true value (bool or bool?); false and null leave it
+    /// unchecked.
+    /// </summary>
+    private void UpdateCheckedState()
+    {
+        _isChecked = Value is bool isChecked && isChecked;
+    }
+
     private void GenerateCssClasses()
     {
         var containerBuilder = new StringBuilder();

@@ -3,13 +3,13 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using nortetix.UI;
 using nortetix.UI.Services;
-using garvaRo.Services.AppState;
-using garvaRo.Services.GlobalState;
-using garvaRo.Services.Platform;
-using garvaRo.Utility;
+using pE.Services.AppState;
+using pE.Services.GlobalState;
+using pE.Services.Platform;
+using pE.Utility;
 using System.Reflection;
 
-namespace garvaRo.Services.Authentication
+namespace pE.Services.Authentication
 {
     /// <summary>
     /// Component for managing authentication cookies and local storage items.

@@ -4,15 +4,15 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using nortetix.UI;
 using nortetix.UI.Services;
-using garvaRo.Services.AppState;
-using garvaRo.Services.Dam;
-using garvaRo.Services.GlobalState;
-using garvaRo.Services.Platform;
-using garvaRo.Services.ServerShared;
-using garvaRo.Utility;
+using pE.Services.AppState;
+using pE.Services.Dam;
+using pE.Services.GlobalState;
+using pE.Services.Platform;
+using pE.Services.ServerShared;
+using pE.Utility;
 using System.Text.Json;
 
-namespace garvaRo.Services.Authentication
+namespace pE.Services.Authentication
 {
     /// <summary>
     /// Component for changing the user's PIN.
