@@ -105,9 +105,9 @@ namespace nortetix.UI
             if (!string.IsNullOrWhiteSpace(Text))
             {
                 builder.OpenElement(13, "span");
-                // Keeps the text off the icon; icon classes that bring their own margin (me-2)
-                // just add to it.
-                builder.AddAttribute(14, "class", IsLoading || !string.IsNullOrWhiteSpace(IconClass) ? "ms-1" : null);
+                // Keeps the text off the icon, unless the icon class brings a margin (me-2).
+                bool addMargin = IsLoading || (!string.IsNullOrWhiteSpace(IconClass) && !IconClass.Contains(" me-"));
+                builder.AddAttribute(14, "class", addMargin ? "ms-1" : null);
                 builder.AddContent(15, Text);
                 builder.CloseElement();
             }

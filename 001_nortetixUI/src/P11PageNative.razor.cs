@@ -180,6 +180,7 @@ namespace nortetix.UI
             // Subscribed here and removed in DisposeAsync; a page rendered before JS is ready sets
             // up swipe when this event fires.
             EventStateService.OnJsReady += HandleJsReady;
+            EventStateService.OnCloseRequested += HandleCloseRequest;
 
             if (_id != Guid.Empty)
             {
@@ -299,8 +300,7 @@ namespace nortetix.UI
         private async void HandleCloseRequest(Guid id)
         {
             // The global close request is broadcast to every page, so each page ignores IDs other
-            // than its own. HandleCloseRequest is only removed in DisposeAsync; nothing shown
-            // subscribes it.
+            // than its own. Subscribed in OnInitialized and removed in DisposeAsync.
             if (id == _id)
             {
                 // Aufruf auf UI-Thread

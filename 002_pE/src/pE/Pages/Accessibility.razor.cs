@@ -148,7 +148,7 @@ public partial class Accessibility : ComponentBase, IDisposable
             await _platform.SetAsync($"{_globalState.LocalStorage.fontlineheight}{Appl.ApplicationName}", _appState.AccessibilityConfig.SelectedLineHeightValue.ToString());
             await _platform.SetAsync($"{_globalState.LocalStorage.thememode}{Appl.ApplicationName}", _appState.AccessibilityConfig.IsActivatedMonochrome ? THEMEMODE.MONOCHROME.ToString() : THEMEMODE.DEFAULT.ToString());
 
-            await _toastService.ShowSuccessAsync(_appState.T("Data has been successfully saved."), _appState.T("Success"), 2000, true, ToastPosition.BottomLeft);
+            await _toastService.ShowSuccessAsync(_appState.T("Data has been successfully saved."), _appState.T("Success"), 2000, true, ToastPosition.BottomStart);
             // The panel is closed and the spinner cleared before the parent's callback runs.
             _appState.AccessibilityConfig.IsOpenDropdownAccessibility = false;
             isSaving = false;

@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.JSInterop;
 using nortetix.UI.Services;
 using nortetix.UI;
+using pE.Blazor.LanguageSelector;
 using pE.Services.AppState;
 using pE.Services.Dam;
 using pE.Services.Platform;

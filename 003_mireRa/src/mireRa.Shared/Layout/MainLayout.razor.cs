@@ -31,8 +31,8 @@ namespace mireRa.Shared.Layout {
             _currentPlatform = _platform.GetCurrPlatform();
             // Any platform other than Android or iOS is treated as Web for the event service.
             device = _currentPlatform == PLATFORMS.Android
-                ? NativeDevice.Android
-                : _currentPlatform == PLATFORMS.IOS ? NativeDevice.IOS : NativeDevice.Web;
+                ? NativeDevice.ANDROID
+                : _currentPlatform == PLATFORMS.IOS ? NativeDevice.IPHONE : NativeDevice.WEB;
             _isNative = _currentPlatform == PLATFORMS.Android || _currentPlatform == PLATFORMS.IOS;
 
             _appState.OnChange += HandleStateChange;
@@ -47,7 +47,7 @@ namespace mireRa.Shared.Layout {
 
             // Only iOS gets 20px of extra footer space. Every other platform sets the CSS variable
             // to 0px.
-            int footerHeightFix = device == NativeDevice.IOS ? 20 : 0;
+            int footerHeightFix = device == NativeDevice.IPHONE ? 20 : 0;
             ThemeService.SetScopedVariables(":root", new Dictionary<string, string> {
                 { "--nortetix-height-footer-fix", $"{footerHeightFix}px" }
             });

@@ -190,7 +190,7 @@ public class TodoService
             };
 
             readModel = await _dam.ReadCompare<TodoModel>(dicData);
-            if ((readModel != null && string.IsNullOrEmpty(readModel.out_err) && readModel.out_Payload != null))
+            if ((readModel != null && string.IsNullOrEmpty(readModel.out_err) && readModel.out_list != null))
             {
                 return readModel != null ? readModel : new ReadModel<TodoModel>();
             }
@@ -219,7 +219,7 @@ public class TodoService
             };
 
             readModel = await _dam.ReadCompare<TodoModel>(dicData);
-            if ((readModel != null && string.IsNullOrEmpty(readModel.out_err) && readModel.out_Payload != null))
+            if ((readModel != null && string.IsNullOrEmpty(readModel.out_err) && readModel.out_list != null))
             {
                 return readModel != null ? readModel : new ReadModel<TodoModel>();
             }

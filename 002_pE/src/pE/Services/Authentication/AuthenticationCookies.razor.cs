@@ -218,7 +218,7 @@ namespace pE.Services.Authentication
                     _appState.T("If you delete the cookie storage location, you will be automatically logged out. Would you like to continue with the deletion process?"),
                     nortetix.UI.DialogPurpose.Question, _appState.T("Yes"), _appState.T("No")))
                 {
-                    case MessageBoxResult.OK:
+                    case MessageBoxResult.Ok:
                         break;
                     case MessageBoxResult.Yes:
 
@@ -264,7 +264,7 @@ namespace pE.Services.Authentication
                 _appState.T("Do you want to delete all cookies?"),
                 nortetix.UI.DialogPurpose.Question, _appState.T("Yes"), _appState.T("No")))
             {
-                case MessageBoxResult.OK:
+                case MessageBoxResult.Ok:
                     break;
                 case MessageBoxResult.Yes:
 

@@ -325,8 +325,8 @@ namespace mireRa.Shared.Pages.Forms
                     __builder.CloseElement();
 
                     __builder.OpenComponent<P11Checkbox<bool>>(33);
-                    __builder.AddComponentParameter(34, "IsChecked", SearchForCategoryColor.IsArchive);
-                    __builder.AddComponentParameter(35, "IsCheckedChanged", EventCallback.Factory.Create<bool>(this, async (bool isChecked) =>
+                    __builder.AddComponentParameter(34, "Value", SearchForCategoryColor.IsArchive);
+                    __builder.AddComponentParameter(35, "ValueChanged", EventCallback.Factory.Create<bool>(this, async (bool isChecked) =>
                     {
                         SearchForCategoryColor.IsArchive = isChecked;
                         await ModifyDataList(SearchForCategoryColor);
@@ -696,7 +696,7 @@ namespace mireRa.Shared.Pages.Forms
                                     __builder3.AddComponentParameter(186, "ShareExternally", isShareExternallySupported);
                                     __builder3.AddComponentParameter(187, "OnClickSave", EventCallback.Factory.Create<bool>(this, async (bool reload) =>
                                     {
-                                        await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully saved."), _appState!.T("Success"), 1000, hideAfterTime: true, position: nortetix.UI.ToastPosition.BottomRight);
+                                        await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully saved."), _appState!.T("Success"), 1000, isDismissible: true, position: nortetix.UI.ToastPosition.BottomEnd);
                                         item.Int__IsSharing = false;
 
                                         // SharingInfo reports whether stored data changed. Only
@@ -772,13 +772,13 @@ namespace mireRa.Shared.Pages.Forms
                                         }
 
                                         __builder4.OpenComponent<P11Checkbox<bool>>(214);
-                                        __builder4.AddComponentParameter(215, "IsCheckedChanged", EventCallback.Factory.Create<bool>(this, async (bool isChecked) =>
+                                        __builder4.AddComponentParameter(215, "ValueChanged", EventCallback.Factory.Create<bool>(this, async (bool isChecked) =>
                                         {
                                             await SaveIsChecked(item, item_sub, isChecked);
                                         }));
-                                        __builder4.AddComponentParameter(216, "IsChecked", item_sub.IsChecked);
+                                        __builder4.AddComponentParameter(216, "Value", item_sub.IsChecked);
                                         __builder4.AddComponentParameter(217, "Label", _appState!.T("done"));
-                                        __builder4.AddComponentParameter(218, "CssClassLabel", "mt-2");
+                                        __builder4.AddComponentParameter(218, "CssClass", "mt-2");
                                         __builder4.CloseComponent();
 
                                         __builder4.OpenComponent<P11Label>(219);
@@ -863,7 +863,7 @@ namespace mireRa.Shared.Pages.Forms
                                         __builder3.AddComponentParameter(243, "NativeDevice", _appState!.NativeDeviceType);
                                         __builder3.AddComponentParameter(244, "ShowHeaderSeparator", true);
                                         __builder3.AddComponentParameter(245, "CloseButtonText", _appState.T("Back"));
-                                        __builder3.AddComponentParameter(246, "CloseButtonIconCss", _appState.NativeDeviceType == NativeDevice.iOS ? "bi bi-chevron-left" : null);
+                                        __builder3.AddComponentParameter(246, "CloseButtonIconCss", _appState.NativeDeviceType == NativeDevice.IPHONE ? "bi bi-chevron-left" : null);
                                         __builder3.AddComponentParameter(247, "AriaLabelledby", "modalTitle1Todo");
                                         __builder3.AddComponentParameter(248, "OnClose", EventCallback.Factory.Create(this, async () => await CloseImgJpegPreview(item_sub)));
                                         __builder3.AddComponentParameter(249, "ShowDevelopmentErrors", true);
@@ -1035,7 +1035,7 @@ namespace mireRa.Shared.Pages.Forms
                 {
                     if (result.out_list!.Count > 0)
                     {
-                        await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully loaded."), _appState!.T("Success"), 1000, hideAfterTime: true, position: nortetix.UI.ToastPosition.BottomRight);
+                        await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully loaded."), _appState!.T("Success"), 1000, isDismissible: true, position: nortetix.UI.ToastPosition.BottomEnd);
                         List_todo = result.out_list!;
                     }
                     else
@@ -1230,7 +1230,7 @@ namespace mireRa.Shared.Pages.Forms
 
                 if (result != null && string.IsNullOrEmpty(result.out_err))
                 {
-                    await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully saved."), _appState!.T("Success"), 1000, hideAfterTime: true, position: nortetix.UI.ToastPosition.BottomRight);
+                    await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully saved."), _appState!.T("Success"), 1000, isDismissible: true, position: nortetix.UI.ToastPosition.BottomEnd);
                     await LoadTasks(item);
 
                     // The full reload runs when List_tasks is not empty and holds no unchecked
@@ -1333,7 +1333,7 @@ namespace mireRa.Shared.Pages.Forms
                     }
                     else
                     {
-                        await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully saved."), _appState!.T("Success"), 1000, hideAfterTime: true, position: nortetix.UI.ToastPosition.BottomRight);
+                        await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully saved."), _appState!.T("Success"), 1000, isDismissible: true, position: nortetix.UI.ToastPosition.BottomEnd);
                         await LoadTasks(item);
                     }
                 }
@@ -1362,7 +1362,7 @@ namespace mireRa.Shared.Pages.Forms
 
                 if (result != null && string.IsNullOrEmpty(result.out_err))
                 {
-                    await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully saved."), _appState!.T("Success"), 1000, hideAfterTime: true, position: nortetix.UI.ToastPosition.BottomRight);
+                    await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully saved."), _appState!.T("Success"), 1000, isDismissible: true, position: nortetix.UI.ToastPosition.BottomEnd);
                     await LoadTasks(item);
 
                     if (List_tasks != null && List_tasks.Any() && !List_tasks.Any(x => x.Todo_UnixTS == item.UnixTS && !x.IsChecked))
@@ -1397,7 +1397,7 @@ namespace mireRa.Shared.Pages.Forms
 
                 if (result != null && string.IsNullOrEmpty(result.out_err))
                 {
-                    await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully deleted."), _appState!.T("Success"), 1000, hideAfterTime: true, position: nortetix.UI.ToastPosition.BottomRight);
+                    await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully deleted."), _appState!.T("Success"), 1000, isDismissible: true, position: nortetix.UI.ToastPosition.BottomEnd);
                     await Load();
                 }
                 else
@@ -1615,7 +1615,7 @@ namespace mireRa.Shared.Pages.Forms
                             }
                         }
                     }
-                    await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully saved."), _appState!.T("Success"), 1000, hideAfterTime: true, position: nortetix.UI.ToastPosition.BottomRight);
+                    await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully saved."), _appState!.T("Success"), 1000, isDismissible: true, position: nortetix.UI.ToastPosition.BottomEnd);
                     await Load();
                 }
             }
@@ -1739,7 +1739,7 @@ namespace mireRa.Shared.Pages.Forms
                             }
                         }
                     }
-                    await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully saved."), _appState!.T("Success"), 1000, hideAfterTime: true, position: nortetix.UI.ToastPosition.BottomRight);
+                    await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully saved."), _appState!.T("Success"), 1000, isDismissible: true, position: nortetix.UI.ToastPosition.BottomEnd);
                     await Load();
                 }
             }

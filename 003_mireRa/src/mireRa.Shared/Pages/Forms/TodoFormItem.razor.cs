@@ -60,10 +60,10 @@ namespace mireRa.Shared.Pages.Forms
         /// </summary>
         private readonly Dictionary<TODO_CATEGORY, ButtonVariant> _buttonColors = new()
         {
-            { TODO_CATEGORY.Urgent, ButtonVariant.outlineDanger },    // Fce8e8
-            { TODO_CATEGORY.Pending, ButtonVariant.outlineWarning },  // FAF6D4
-            { TODO_CATEGORY.Optional, ButtonVariant.outlineSuccess }, // E1F5E1
-            { TODO_CATEGORY.Other, ButtonVariant.outlineDark }        // Dededc
+            { TODO_CATEGORY.Urgent, ButtonVariant.OutlineDanger },    // Fce8e8
+            { TODO_CATEGORY.Pending, ButtonVariant.OutlineWarning },  // FAF6D4
+            { TODO_CATEGORY.Optional, ButtonVariant.OutlineSuccess }, // E1F5E1
+            { TODO_CATEGORY.Other, ButtonVariant.OutlineDark }        // Dededc
         };
 
         /// <summary>
@@ -72,10 +72,10 @@ namespace mireRa.Shared.Pages.Forms
         /// </summary>
         private readonly Dictionary<ButtonVariant, ButtonVariant> _outlineToSolid = new()
         {
-            { ButtonVariant.outlineDanger, ButtonVariant.danger },
-            { ButtonVariant.outlineWarning, ButtonVariant.warning },
-            { ButtonVariant.outlineSuccess, ButtonVariant.success },
-            { ButtonVariant.outlineDark, ButtonVariant.dark }
+            { ButtonVariant.OutlineDanger, ButtonVariant.Danger },
+            { ButtonVariant.OutlineWarning, ButtonVariant.Warning },
+            { ButtonVariant.OutlineSuccess, ButtonVariant.Success },
+            { ButtonVariant.OutlineDark, ButtonVariant.Dark }
         };
 
         /// <summary>
@@ -202,7 +202,7 @@ namespace mireRa.Shared.Pages.Forms
                 content.AddAttribute(64, "class", "d-flex flex-wrap gap-2");
                 content.OpenComponent<P11Checkbox<bool>>(65);
                 content.AddComponentParameter(66, "Label", _appState!.T("Notification"));
-                content.AddComponentParameter(67, "Class", "mt-2");
+                content.AddComponentParameter(67, "CssClass", "mt-2");
                 content.AddComponentParameter(68, "Value", Item.IsNotifyActivated);
                 content.AddComponentParameter(69, "ValueChanged",
                     EventCallback.Factory.Create<bool>(this, (bool value) => { Item.IsNotifyActivated = value; }));
@@ -224,7 +224,7 @@ namespace mireRa.Shared.Pages.Forms
 
                 content.OpenComponent<P11Checkbox<bool>>(76);
                 content.AddComponentParameter(77, "Label", _appState!.T("Archive"));
-                content.AddComponentParameter(78, "Class", "mt-2");
+                content.AddComponentParameter(78, "CssClass", "mt-2");
                 content.AddComponentParameter(79, "Value", Item.IsChecked);
                 content.AddComponentParameter(80, "ValueChanged",
                     EventCallback.Factory.Create<bool>(this, (bool value) => { Item.IsChecked = value; }));
@@ -262,7 +262,7 @@ namespace mireRa.Shared.Pages.Forms
                 content.AddComponentParameter(94, "IconClass", "bi bi-x");
                 content.AddComponentParameter(95, "AriaLabel", _appState!.T("Cancel todo"));
                 content.AddComponentParameter(96, "Title", _appState!.T("Cancel todo"));
-                content.AddComponentParameter(97, "ButtonVariant", (ButtonVariant?)ButtonVariant.secondary);
+                content.AddComponentParameter(97, "ButtonVariant", (ButtonVariant?)ButtonVariant.Secondary);
                 content.CloseComponent();
 
                 // Delete is offered only for a stored entry (ID not 0) that is owned by this user
@@ -278,7 +278,7 @@ namespace mireRa.Shared.Pages.Forms
                     content.AddComponentParameter(103, "IconClass", "bi bi-trash3");
                     content.AddComponentParameter(104, "AriaLabel", _appState!.T("Delete todo"));
                     content.AddComponentParameter(105, "Title", _appState!.T("Delete todo"));
-                    content.AddComponentParameter(106, "ButtonVariant", (ButtonVariant?)ButtonVariant.danger);
+                    content.AddComponentParameter(106, "ButtonVariant", (ButtonVariant?)ButtonVariant.Danger);
                     content.CloseComponent();
                     content.CloseElement();
                 }
@@ -294,7 +294,7 @@ namespace mireRa.Shared.Pages.Forms
                     content.AddComponentParameter(111, "IconClass", "bi bi-copy");
                     content.AddComponentParameter(112, "AriaLabel", _appState!.T("Copy todo"));
                     content.AddComponentParameter(113, "Title", _appState!.T("Copy todo"));
-                    content.AddComponentParameter(114, "ButtonVariant", (ButtonVariant?)ButtonVariant.secondary);
+                    content.AddComponentParameter(114, "ButtonVariant", (ButtonVariant?)ButtonVariant.Secondary);
                     content.CloseComponent();
                     content.CloseElement();
                 }
@@ -325,10 +325,10 @@ namespace mireRa.Shared.Pages.Forms
         private void ChangeButtonColor(TODO_CATEGORY category)
         {
             // Reset all to outline variants
-            _buttonColors[TODO_CATEGORY.Urgent] = ButtonVariant.outlineDanger;
-            _buttonColors[TODO_CATEGORY.Pending] = ButtonVariant.outlineWarning;
-            _buttonColors[TODO_CATEGORY.Optional] = ButtonVariant.outlineSuccess;
-            _buttonColors[TODO_CATEGORY.Other] = ButtonVariant.outlineDark;
+            _buttonColors[TODO_CATEGORY.Urgent] = ButtonVariant.OutlineDanger;
+            _buttonColors[TODO_CATEGORY.Pending] = ButtonVariant.OutlineWarning;
+            _buttonColors[TODO_CATEGORY.Optional] = ButtonVariant.OutlineSuccess;
+            _buttonColors[TODO_CATEGORY.Other] = ButtonVariant.OutlineDark;
 
             // Get the original outline variant for this category
             ButtonVariant outlineVariant = GetDefaultOutlineVariant(category);
@@ -351,11 +351,11 @@ namespace mireRa.Shared.Pages.Forms
         private ButtonVariant GetDefaultOutlineVariant(TODO_CATEGORY category) =>
             category switch
             {
-                TODO_CATEGORY.Urgent => ButtonVariant.outlineDanger,
-                TODO_CATEGORY.Pending => ButtonVariant.outlineWarning,
-                TODO_CATEGORY.Optional => ButtonVariant.outlineSuccess,
-                TODO_CATEGORY.Other => ButtonVariant.outlineDark,
-                _ => ButtonVariant.outlineDark
+                TODO_CATEGORY.Urgent => ButtonVariant.OutlineDanger,
+                TODO_CATEGORY.Pending => ButtonVariant.OutlineWarning,
+                TODO_CATEGORY.Optional => ButtonVariant.OutlineSuccess,
+                TODO_CATEGORY.Other => ButtonVariant.OutlineDark,
+                _ => ButtonVariant.OutlineDark
             };
 
         protected override void OnInitialized()

@@ -1,4 +1,3 @@
-using nortetix.UI.Services.ClientView;
 using pE.Services.AppState;
 using pE.Services.LabelTranslation;
 using pE.Utility;

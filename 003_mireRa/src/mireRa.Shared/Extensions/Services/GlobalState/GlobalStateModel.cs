@@ -1,5 +1,5 @@
-using mireRa.Shared.Data.Todo;
-using mireRa.Shared.Services.TodoService;
+using pE.DbApp.Models;
+using mireRa.Shared.Services;
 using nortetix.UI;
 using pE.Extensions.Services.Appl;
 using pE.Services.AppState;

@@ -14,10 +14,8 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Web;
 using Extensions.Services.Platform;
-using nortetix.UI.Extensions;
 using pE.Utility;
 using nortetix.UI.Services;
-using nortetix.UI.Services.SubscriptionContext;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.Forms;
 

@@ -1,0 +1,83 @@
+using System.Globalization;
+using System.Text.Json;
+using System.Text.Json.Serialization.Metadata;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.JSInterop;
+using pE.Services.AppState;
+using pE.Services.GlobalState;
+using pE.Services.Platform;
+using pE.Utility;
+
+namespace pE.Services.AppInitializer;
+
+public class AppInitializerBase(IServiceProvider serviceProvider) : IAppInitializerBase
+{
+    private readonly IAppStateBase _appState = serviceProvider.GetRequiredService<IAppStateBase>();
+    private readonly IGlobalStateBase _globalState = serviceProvider.GetRequiredService<IGlobalStateBase>();
+    private readonly IPlatformBase _platform = serviceProvider.GetRequiredService<IPlatformBase>();
+    private readonly IJSRuntime _js = serviceProvider.GetRequiredService<IJSRuntime>();
+    private DotNetObjectReference<IAppStateBase>? _appStateRef;
+
+    public async Task InitializeAsync()
+    {
+        LocalStorageModel keys = _globalState.LocalStorage;
+        AccessibilityConfigModel config = _appState.AccessibilityConfig;
+
+        string language = await GetStoredAsync(keys.language) ?? "EN";
+        await _appState.LoadTranslations(false, language);
+        config.SelectedLanguage = language;
+
+        string direction = await GetStoredAsync(keys.ltrrtl) ?? (language == "AR" ? nameof(LTR_RTL.RTL) : nameof(LTR_RTL.LTR));
+        LTR_RTL ltrRtl = direction == nameof(LTR_RTL.RTL) ? LTR_RTL.RTL : LTR_RTL.LTR;
+        _appState.UpdateLtrRtl(ltrRtl);
+        await _js.InvokeVoidAsync("pE_Web.setRtl", ltrRtl == LTR_RTL.RTL);
+
+        // Written by the Accessibility page; the numbers with the culture's decimal separator.
+        config.SelectedFontFamily = await GetStoredAsync(keys.fontfamily) ?? config.SelectedFontFamily;
+        config.SelectedFontSize = ParseJson(await GetStoredAsync(keys.fontsize), JsonContext.Default.FontSizeModel) ?? config.SelectedFontSize;
+        config.SelectedFontWeight = ParseJson(await GetStoredAsync(keys.fontweigh), JsonContext.Default.FontWeightModel) ?? config.SelectedFontWeight;
+        config.SelectedSpacingValue = ParseNumber(await GetStoredAsync(keys.fontspacing)) ?? config.SelectedSpacingValue;
+        config.SelectedLineHeightValue = ParseNumber(await GetStoredAsync(keys.fontlineheight)) ?? config.SelectedLineHeightValue;
+        config.IsActivatedMonochrome = await GetStoredAsync(keys.thememode) == nameof(THEMEMODE.MONOCHROME);
+
+        // Stored as the enum's number; nothing stored keeps the default (device and cloud).
+        var storageLocation = await _platform.GetAsync(Appl.StorageLocation);
+        if (int.TryParse(storageLocation.out_value_str, out int location) && Enum.IsDefined(typeof(STORAGE_LOCATION), location))
+        {
+            _appState.UpdateStorageLocation((STORAGE_LOCATION)location);
+        }
+
+        _appStateRef ??= DotNetObjectReference.Create(_appState);
+        await _js.InvokeVoidAsync("pE_Web.connectivity.watch", _appStateRef);
+
+        _appState.UpdateIsAppInitialized(true);
+    }
+
+    /// <summary>
+    /// Does nothing yet: the reminders come with ILocalNotification and the to-do storage.
+    /// </summary>
+    public Task InitializeLocalNotification() => Task.CompletedTask;
+
+    /// <summary>The setting stored under prefix + ApplicationName; null when unset or unreadable.</summary>
+    private async Task<string?> GetStoredAsync(string prefix)
+    {
+        var result = await _platform.GetAsync(prefix + Appl.ApplicationName);
+        return string.IsNullOrEmpty(result.out_err) && !string.IsNullOrEmpty(result.out_value_str) ? result.out_value_str : null;
+    }
+
+    private static T? ParseJson<T>(string? json, JsonTypeInfo<T> typeInfo) where T : class
+    {
+        try
+        {
+            return json == null ? null : JsonSerializer.Deserialize(json, typeInfo);
+        }
+        catch (JsonException)
+        {
+            return null;
+        }
+    }
+
+    private static double? ParseNumber(string? text) =>
+        double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out double value)
+        || double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : null;
+}
