@@ -16,7 +16,7 @@ namespace pE.Pages
         [Parameter] public string DocumentBody { get; set; } = string.Empty;
         [Parameter] public string Language { get; set; } = string.Empty;
 
-        private static readonly Regex _heading = new(@"^\d+(\.\d+)*\.?\s+\S");
+        private static readonly Regex _heading = new(@"^(\d+(?:\.\d+)*)\.?\s+\S");
         private static readonly Regex _image = new(@"^\S+\.(gif|png|jpe?g|webp|svg)$", RegexOptions.IgnoreCase);
         private static readonly Regex _link = new(@"^https?://\S+$", RegexOptions.IgnoreCase);
         private static readonly Regex _bold = new(@"<b>(.+?)</b>|\*\*(.+?)\*\*");
@@ -146,13 +146,13 @@ namespace pE.Pages
                     continue;
                 }
 
-                if (_heading.IsMatch(line))
+                var heading = _heading.Match(line);
+                if (heading.Success)
                 {
                     // "4.1 ..." is a subsection of "4. ...".
-                    var number = line[..line.IndexOfAny([' ', '\t'])].TrimEnd('.');
-                    blocks.Add(new Block(number.Contains('.') ? BlockKind.SubHeading : BlockKind.Heading, line));
+                    blocks.Add(new Block(heading.Groups[1].Value.Contains('.') ? BlockKind.SubHeading : BlockKind.Heading, line));
                 }
-                else if (_image.IsMatch(line) && !_link.IsMatch(line))
+                else if (_image.IsMatch(line))
                 {
                     blocks.Add(new Block(BlockKind.Image, line));
                 }

@@ -30,3 +30,23 @@ public class TodoCountModel
     public int CountFilter { get; set; }
     public int CountAll { get; set; }
 }
+
+/// <summary>
+/// The four categories of a to-do; each has its colour (CategoryColor).
+/// </summary>
+public enum TODO_CATEGORY
+{
+    Urgent,
+    Pending,
+    Optional,
+    Other,
+}
+
+/// <summary>
+/// A to-do with its tasks, as one unit moved between cloud and device.
+/// </summary>
+public class TodoTasksMigModel
+{
+    public TodoModel itemtodo_mig { get; set; } = new();
+    public List<TasksModel> listtasks_mig { get; set; } = new();
+}

@@ -455,7 +455,7 @@ namespace mireRa.Shared.Pages.Forms
                             }
                         }
 
-                        _ = await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully saved."), _appState!.T("Success"));
+                        await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully saved."), _appState!.T("Success"));
                     }
                     else
                     {
@@ -537,7 +537,7 @@ namespace mireRa.Shared.Pages.Forms
                         // Deleting the entry also cancels its pending reminder, which is keyed by
                         // the entry ID as a string.
                         await _localNotification!.RemovePendingNotification(Item!.ID.ToString());
-                        _ = await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully deleted."), _appState!.T("Success"));
+                        await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully deleted."), _appState!.T("Success"));
                     }
                     else
                     {
