@@ -425,8 +425,7 @@ public class NortetixUIComponentTests : AppTestContext
     [Fact]
     public void Callers_pass_only_parameter_names_the_components_have()
     {
-        var root = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(root.FullName, "mireRa.slnx"))) root = root.Parent!;
+        var root = new DirectoryInfo(FakeServer.Root);
         var token = new Regex(@"OpenComponent<(?<component>\w+)|OpenElement\(|Close(Component|Element)\(|(AddAttribute|AddComponentParameter)\(\d+,\s*""(?<name>[^""]+)""");
         var files = new[] { "002_pE/src", "003_mireRa/src" }
             .SelectMany(dir => Directory.EnumerateFiles(Path.Combine(root.FullName, dir), "*.cs", SearchOption.AllDirectories))

@@ -17,7 +17,7 @@ using pE.Services.SqLite;
 using pE.Services.Store;
 
 var builder = WebAssemblyHostBuilder.CreateDefault(args);
-builder.RootComponents.Add<P11Toast>("#app");
+builder.RootComponents.Add<mireRa.Shared.Routes>("#app");
 builder.RootComponents.Add<HeadOutlet>("head::after");
 
 Program.AddServices(builder.Services, builder.HostEnvironment.BaseAddress);

@@ -3,7 +3,10 @@ using System.Text.Json;
 using System.Text.Json.Serialization.Metadata;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.JSInterop;
+using pE.DbApp.Models;
 using pE.Services.AppState;
+using pE.Services.Dam;
+using pE.Services.LocalNotification;
 using pE.Services.GlobalState;
 using pE.Services.Platform;
 using pE.Utility;
@@ -54,9 +57,27 @@ public class AppInitializerBase(IServiceProvider serviceProvider) : IAppInitiali
     }
 
     /// <summary>
-    /// Does nothing yet: the reminders come with ILocalNotification and the to-do storage.
+    /// Schedules again every reminder still ahead, as storage holds them (the device forgets its
+    /// schedule when the app closes).
     /// </summary>
-    public Task InitializeLocalNotification() => Task.CompletedTask;
+    public async Task InitializeLocalNotification()
+    {
+        var notification = serviceProvider.GetService<ILocalNotification>();
+        var dam = serviceProvider.GetService<IDamBase>();
+        if (notification == null || dam == null) { return; }
+
+        var pending = await dam.ReadData<TodoModel>(new Dictionary<string, string>
+        {
+            { "@Case_", "SelectNotifyPending>>Todo" },
+            { "@AuthUsers_UnixTS", _appState.UnixTS },
+            { "@RecordDateTimeUnix", DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString() }
+        });
+        if (pending.out_list is not { Count: > 0 } || !(await notification.RequestNotificationPermissionAsync()).out_value_bool) { return; }
+        foreach (var todo in pending.out_list)
+        {
+            await notification.ScheduleNotification(todo.ID.ToString(), todo.DisplayName, todo.Tasks, todo.RecordDateTimeUI!.Value);
+        }
+    }
 
     /// <summary>The setting stored under prefix + ApplicationName; null when unset or unreadable.</summary>
     private async Task<string?> GetStoredAsync(string prefix)

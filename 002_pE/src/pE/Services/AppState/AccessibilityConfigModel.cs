@@ -22,7 +22,7 @@ public class AccessibilityConfigModel
     /// <summary>The monochrome theme's light and dark colour.</summary>
     public string SelectedPrimaryColor { get; set; } = "#ffffff";
     public string SelectedSecondaryColor { get; set; } = "#000000";
-    /// <summary>The app's own default and monochrome stylesheets for P11MonoMode; empty = none.</summary>
-    public string cssDefault { get; set; } = string.Empty;
-    public string cssMono { get; set; } = string.Empty;
+    /// <summary>The default and monochrome stylesheets P11MonoMode switches between.</summary>
+    public string cssDefault { get; set; } = CssColorThemeBootstrapAndMono.CssBootstrapColor;
+    public string cssMono { get; set; } = CssColorThemeBootstrapAndMono.CssMonoColor;
 }

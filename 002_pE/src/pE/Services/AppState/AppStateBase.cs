@@ -125,7 +125,13 @@ public class AppStateBase(IServiceProvider serviceProvider) : IAppStateBase
 
     #region To-do list
     public int TOP { get; set; } = 100;
-    public TodoCountModel RecordCounts { get; set; } = new();
+    /// <summary>Set by the to-do list after each load; the home page shows it (OnChange).</summary>
+    public TodoCountModel RecordCounts
+    {
+        get => _recordCounts;
+        set { _recordCounts = value; OnChange?.Invoke(); }
+    }
+    private TodoCountModel _recordCounts = new();
 
     public event Action? OnAddNewTodo;
     public event Action? OnSearchTodo;

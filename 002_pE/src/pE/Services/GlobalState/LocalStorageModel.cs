@@ -18,4 +18,5 @@ public class LocalStorageModel
     public string identityProvider = "identityprovider";
     public string pin = "pin";
     public string realmkey = "realmkey";
+    public string termseula = "termseula";
 }
