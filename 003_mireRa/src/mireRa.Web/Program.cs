@@ -3,12 +3,14 @@ using Extensions.Services.AppState;
 using Extensions.Services.GlobalState;
 using Extensions.Services.GlobalStateInitializer;
 using Extensions.Services.Platform;
+using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components.WebAssembly.Hosting;
 using mireRa.Shared.Services;
 using nortetix.UI;
 using pE.Services.AppInitializer;
 using pE.Services.AppState;
+using pE.Services.Authentication;
 using pE.Services.Dam;
 using pE.Services.GlobalState;
 using pE.Services.LocalNotification;
@@ -58,5 +60,11 @@ public partial class Program
         services.AddSingleton<ILocalNotification, WebLocalNotification>();
         services.AddSingleton<TasksService>();
         services.AddSingleton<TodoService>();
+
+        services.AddAuthorizationCore();
+        services.AddCascadingAuthenticationState();
+        services.AddSingleton<IAuthenticationBase, WebAuthentication>();
+        services.AddSingleton<AppAuthenticationStateProvider>();
+        services.AddSingleton<AuthenticationStateProvider>(sp => sp.GetRequiredService<AppAuthenticationStateProvider>());
     }
 }

@@ -1,4 +1,12 @@
 namespace pE.Services.Apis;
 
-// Serializable through JsonContext; the code reads none of its fields yet.
-public class UserWebApi { }
+/// <summary>
+/// The signed-in user as the sign-in API gives it (api/login, api/user, api/password, api/2fa).
+/// </summary>
+public class UserWebApi
+{
+    /// <summary>The user's id.</summary>
+    public string UnixTS { get; set; } = string.Empty;
+    public string Alias { get; set; } = string.Empty;
+    public bool Is2FAActivated { get; set; }
+}

@@ -247,17 +247,17 @@ namespace pE.Services.Authentication
                     return;
                 }
 
-                // An empty or whitespace-only new PIN turns this save into a PIN reset, and that
-                // overrides the checkbox value the user chose.
-                resetPin = string.IsNullOrEmpty(Model.NewPassword.Trim());
+                // An empty or whitespace-only new PIN also turns this save into a PIN reset; a
+                // ticked "PIN reset" stays a reset whatever the locked PIN field still holds.
+                resetPin = resetPin || string.IsNullOrWhiteSpace(Model.NewPassword);
 
                 // Exists User
                 Dictionary<string, string> sqlparameter = new();
-                // The account and password are passed to the lookup as typed. The case key names
-                // them as hashes, so the stored procedure has to treat them in matching form.
+                // The account and password are passed to the lookup as hashes, in the form the
+                // sign-in stored them in the device's user row (CredentialHash).
                 sqlparameter.Add("@Case_", "ExistsEmailHashPasswordHash>>AuthUsers");
-                sqlparameter.Add("@EmailHash", Model.Account);
-                sqlparameter.Add("@PasswordHash", Model.Password);
+                sqlparameter.Add("@EmailHash", CredentialHash.Account(Model.Account));
+                sqlparameter.Add("@PasswordHash", CredentialHash.Password(Model.Password));
                 // This marker keeps the existence check on the local store. A user who exists only
                 // remotely cannot set a PIN here.
                 sqlparameter.Add("cmd_nomssql", "no_cloud_query");
@@ -352,10 +352,8 @@ namespace pE.Services.Authentication
                             var json = JsonSerializer.Serialize(list_pin, JsonContext.Default.ListPinsModel);
                             var jsonEncrypt = await aes.EncryptBase32SecretAsync(json, peppers.ApplicationNamePepper);
 
-                             // The old entry is removed before the new one is written under the
-                             // same key. If SetAsync then fails, no PIN entry is left and the
-                             // catch block reports the error.
-                             await _platform.RemoveAsync(_globalState.LocalStorage.pin + Appl.ApplicationName);
+                             // The new list replaces the old one under the same key. If SetAsync
+                             // fails, the old entry stays and the catch block reports the error.
                              await _platform.SetAsync(_globalState.LocalStorage.pin + Appl.ApplicationName, jsonEncrypt);
 
                             // 2.25 Notification for active user

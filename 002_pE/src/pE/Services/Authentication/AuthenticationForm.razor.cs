@@ -75,6 +75,7 @@ namespace pE.Services.Authentication
         private LocalStorageModel _localStorageModel = new LocalStorageModel();
         bool ChangePasswordVisible = false;
         bool ChangePinVisible = false;
+        int _storageLocationSelectKey = 0;
 
         #endregion
 
@@ -196,6 +197,37 @@ namespace pE.Services.Authentication
                 builder.CloseComponent();
                 builder.CloseElement();
             }
+
+            // The storage location (HelpSettings 3), stored as its number under
+            // Appl.StorageLocation; a change logs out (HelpSettings 6). The key renews the select
+            // when a change is cancelled, so that it shows the stored location again.
+            builder.OpenElement(134, "div");
+            builder.AddAttribute(135, "class", "d-flex flex-column gap-1");
+            builder.OpenElement(136, "h6");
+            builder.AddContent(137, _appState.T("Storage location"));
+            builder.CloseElement();
+            builder.OpenComponent<P11Select<string, int>>(138);
+            builder.SetKey(_storageLocationSelectKey);
+            builder.AddComponentParameter(139, "AriaLabel", _appState.T("Storage location"));
+            builder.AddComponentParameter(140, "Value", (int)_appState.StorageLocation);
+            builder.AddComponentParameter(141, "ValueChanged", EventCallback.Factory.Create<int>(this, OnChange_StorageLocation));
+            builder.AddAttribute(142, "ChildContent", new RenderFragment(options =>
+            {
+                options.OpenElement(143, "option");
+                options.AddAttribute(144, "value", "0");
+                options.AddContent(145, _appState.T("Cloud and local"));
+                options.CloseElement();
+                options.OpenElement(146, "option");
+                options.AddAttribute(147, "value", ((int)STORAGE_LOCATION.LOCAL).ToString());
+                options.AddContent(148, _appState.T("Local only"));
+                options.CloseElement();
+                options.OpenElement(149, "option");
+                options.AddAttribute(150, "value", ((int)STORAGE_LOCATION.CLOUD).ToString());
+                options.AddContent(151, _appState.T("Cloud only"));
+                options.CloseElement();
+            }));
+            builder.CloseComponent();
+            builder.CloseElement();
 
             builder.CloseElement();
             builder.CloseElement();
@@ -354,7 +386,7 @@ namespace pE.Services.Authentication
             builder.AddComponentParameter(103, "Text", _appState.T("Delete cloud data"));
             builder.AddComponentParameter(104, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnClick_DeleteCloudData));
             // Cloud data and the whole account cannot be deleted when storage is LOCAL. Local data
-            // and the local database require a native app and a storage location other than CLOUD.
+            // and the local database require a device store and a storage location other than CLOUD.
             builder.AddComponentParameter(105, "IsDisabled", _appState.StorageLocation == STORAGE_LOCATION.LOCAL);
             builder.CloseComponent();
             builder.AddMarkupContent(106, "\r\n                        ");
@@ -362,14 +394,14 @@ namespace pE.Services.Authentication
             builder.OpenComponent<P11Button>(107);
             builder.AddComponentParameter(108, "Text", _appState.T("Delete local data"));
             builder.AddComponentParameter(109, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnClick_DeleteLocalData));
-            builder.AddComponentParameter(110, "IsDisabled", _appState.StorageLocation == STORAGE_LOCATION.CLOUD || !_appState.HasIsNativeApp());
+            builder.AddComponentParameter(110, "IsDisabled", _appState.StorageLocation == STORAGE_LOCATION.CLOUD || !HasDeviceStore);
             builder.CloseComponent();
             builder.AddMarkupContent(111, "\r\n                        ");
 
             builder.OpenComponent<P11Button>(112);
             builder.AddComponentParameter(113, "Text", _appState.T("Delete local account"));
             builder.AddComponentParameter(114, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnClick_DeleteLocalDB));
-            builder.AddComponentParameter(115, "IsDisabled", _appState.StorageLocation == STORAGE_LOCATION.CLOUD || !_appState.HasIsNativeApp());
+            builder.AddComponentParameter(115, "IsDisabled", _appState.StorageLocation == STORAGE_LOCATION.CLOUD || !HasDeviceStore);
             builder.CloseComponent();
             builder.AddMarkupContent(116, "\r\n                        ");
 
@@ -468,9 +500,10 @@ namespace pE.Services.Authentication
         {
             await _appState.Log($"START [AuthenticationForm.razor] OnClick_DeleteLocalData", AppLogLevel.Log);
           
-            // Without a native app or a registered ISqLiteBase, this handler only writes its log
-            // lines and no dialog appears.
-            if (_appState.IsNativeApp.GetValueOrDefault())
+            // Without a registered ISqLiteBase (the device store: SQLite in a native app,
+            // IndexedDB in the browser), this handler only writes its log lines and no dialog
+            // appears.
+            if (HasDeviceStore)
             {
                 // The service is resolved on demand because [Inject] throws when a service is not
                 // registered, whereas GetService returns null.
@@ -537,7 +570,7 @@ namespace pE.Services.Authentication
         {
             await _appState.Log($"START [AuthenticationForm.razor] OnClick_DeleteLocalDB", AppLogLevel.Log);
            
-            if (_appState.IsNativeApp.GetValueOrDefault())
+            if (HasDeviceStore)
             {
                 SqLite.ISqLiteBase? _sqLite = ServiceProvider.GetService<SqLite.ISqLiteBase>();
                 if (_sqLite != null)
@@ -599,7 +632,7 @@ namespace pE.Services.Authentication
           
         }
         /// <summary>
-        /// Deletes the local database (native app only) and then the cloud account, and logs out
+        /// Deletes the local database (where there is a device store) and then the cloud account, and logs out
         /// afterwards.
         /// </summary>
         private async Task OnClick_DeleteAccount()
@@ -623,7 +656,7 @@ namespace pE.Services.Authentication
                     string err = string.Empty;
                     // The local database is removed before the cloud account. A local error is
                     // shown but does not stop the cloud deletion below.
-                    if (_appState.IsNativeApp.GetValueOrDefault())
+                    if (HasDeviceStore)
                     {
                         SqLite.ISqLiteBase? _sqLite = ServiceProvider.GetService<SqLite.ISqLiteBase>();
                         if (_sqLite != null)
@@ -677,6 +710,49 @@ namespace pE.Services.Authentication
             }
             await _appState.Log($"END [AuthenticationForm.razor] OnClick_DeleteAccount", AppLogLevel.Log);
           
+        }
+
+        /// <summary>
+        /// The device store (ISqLiteBase) is registered: SQLite in a native app, IndexedDB in the
+        /// browser.
+        /// </summary>
+        private bool HasDeviceStore => ServiceProvider.GetService<SqLite.ISqLiteBase>() != null;
+
+        /// <summary>
+        /// Stores the chosen storage location and logs out through the visible logout component,
+        /// so that the app starts anew with it (HelpSettings 6). No keeps the stored location.
+        /// </summary>
+        private async Task OnChange_StorageLocation(int value)
+        {
+            if (value == (int)_appState.StorageLocation)
+            {
+                return;
+            }
+
+            if (OnChangeVisible.HasDelegate)
+            {
+                await OnChangeVisible.InvokeAsync(false);
+                await Task.Delay(30);
+                StateHasChanged();
+            }
+
+            var Result = await _messageBoxService.ShowYesNoAsync(_appState.T("Confirmation"), _appState.T("If the storage location is changed, you will be logged out automatically. Do you want to continue?"), DialogPurpose.Question, _appState.T("Yes"), _appState.T("No"));
+            if (Result == MessageBoxResult.Yes && _logoutComponent != null)
+            {
+                await _platform.SetAsync(Appl.StorageLocation, value.ToString());
+                _appState.UpdateStorageLocation((STORAGE_LOCATION)value);
+                await _appState.Log($"TriggerLogoutAsync (storage location {value})", AppLogLevel.Log);
+                await _logoutComponent.TriggerLogoutAsync();
+                return;
+            }
+
+            _storageLocationSelectKey++;
+            if (OnChangeVisible.HasDelegate)
+            {
+                await OnChangeVisible.InvokeAsync(true);
+                await Task.Delay(30);
+            }
+            StateHasChanged();
         }
 
         #region Cancel

@@ -197,6 +197,45 @@ public class CaseHandler(ITableStore store)
                 {
                     out_value_bool = Rows(await store.LoadTable("AuthUsers")).Any(r => Str(r, "EmailHash") == P("@EmailHash") && Str(r, "PasswordHash") == P("@PasswordHash"))
                 };
+            case "Save>>AuthUsers":
+                {
+                    // The device's row of a user of this device (the sign-in writes it, to the
+                    // device only): hashes as CredentialHash makes them, and the alias.
+                    var users = await store.LoadTable("AuthUsers");
+                    var row = Find(users, "UnixTS", P("@UnixTS"));
+                    if (row == null)
+                    {
+                        row = new JsonObject { ["UnixTS"] = P("@UnixTS") };
+                        users.Add(row);
+                    }
+                    row["EmailHash"] = P("@EmailHash");
+                    row["PasswordHash"] = P("@PasswordHash");
+                    row["Alias"] = P("@Alias");
+                    await store.SaveTable("AuthUsers", users);
+                    return new CaseResult { out_value_str = P("@UnixTS"), out_value_bool = true };
+                }
+            case "SelectExtend>>AuthUsers":
+                {
+                    var rows = Rows(await store.LoadTable("AuthUsers")).Where(r => Str(r, "UnixTS") == P("@UnixTS"))
+                        .Select(r => new JsonObject { ["UnixTS"] = Str(r, "UnixTS"), ["Alias"] = Str(r, "Alias"), ["AliasImgJpegThumbnail"] = Str(r, "AliasImgJpegThumbnail") });
+                    return new CaseResult { rows = ToArray(rows) };
+                }
+            case "SaveExtend>>AuthUsers":
+                {
+                    // Changes the profile of an existing user only; the alias must be unique.
+                    var users = await store.LoadTable("AuthUsers");
+                    var row = Find(users, "UnixTS", P("@UnixTS"));
+                    if (row == null) { return new CaseResult { out_err = "no_user" }; }
+                    string alias = P("@Alias").Trim();
+                    if (alias != string.Empty && Rows(users).Any(r => !ReferenceEquals(r, row) && string.Equals(Str(r, "Alias"), alias, StringComparison.OrdinalIgnoreCase)))
+                    {
+                        return new CaseResult { out_err = "record_exists_no_adding" };
+                    }
+                    row["Alias"] = alias;
+                    row["AliasImgJpegThumbnail"] = P("@AliasImgJpegThumbnail");
+                    await store.SaveTable("AuthUsers", users);
+                    return new CaseResult { out_value_bool = true };
+                }
             case "DeleteCloudData":
             case "DeleteAccount":
                 {
