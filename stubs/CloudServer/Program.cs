@@ -66,7 +66,7 @@ app.MapPost("/api/login", async (LoginRequest request, HttpContext http) =>
         return Results.Json(new { error = "no_user" }, statusCode: 401);
     }
     var identity = new ClaimsIdentity(new[] { new Claim(ClaimTypes.NameIdentifier, user["UnixTS"]!.ToString()) }, CookieAuthenticationDefaults.AuthenticationScheme);
-    await http.SignInAsync(new ClaimsPrincipal(identity));
+    await http.SignInAsync(new ClaimsPrincipal(identity), new AuthenticationProperties { IsPersistent = true });
     return Results.Ok(UserInfo(user));
 });
 

@@ -36,11 +36,12 @@ public class FrameworkTests : AppTestContext
     public async Task Accessibility_stores_language_fonts_and_monochrome_and_the_initializer_restores_them()
     {
         var cut = Render<Accessibility>();
-        cut.Find("button[title=Accessibility]").Click();
-        cut.WaitForElement("select").Change("DE");
-        cut.FindAll($"button[title={AppState.T("Increase")}]")[0].Click();
+        Click(cut, "button[title=Accessibility]");
+        cut.Find("select").Change("DE");
+        cut.WaitForAssertion(() => Assert.Equal("Ja", AppState.T("Yes")));
+        Click(cut, $"button[title={AppState.T("Increase")}]");
         cut.Find("input[type=checkbox]").Change(true);
-        cut.FindAll("button").First(b => b.TextContent.Contains(AppState.T("Save"))).Click();
+        Click(cut, "button", AppState.T("Save"));
 
         cut.WaitForAssertion(() => Assert.Equal("MONOCHROME", Browser.LocalStorage["thememode" + Appl.ApplicationName]));
         Assert.Equal("DE", Browser.LocalStorage["language" + Appl.ApplicationName]);
