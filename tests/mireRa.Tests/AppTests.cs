@@ -1,7 +1,11 @@
+using Microsoft.AspNetCore.Components;
 using mireRa.Shared;
+using mireRa.Shared.Layout;
 using mireRa.Shared.Pages;
 using mireRa.Shared.Services;
 using nortetix.UI;
+using nortetix.UI.Models;
+using nortetix.UI.Services;
 using pE.DbApp.Models;
 using pE.Services.AppState;
 using pE.Utility;
@@ -94,5 +98,24 @@ public class AppTests : AppTestContext
 
         connectivity.WaitForAssertion(() => Assert.Contains("Offline", connectivity.Markup));
         storage.WaitForAssertion(() => Assert.Contains("Cloud and Local", storage.Markup));
+    }
+
+    [Fact]
+    public async Task Native_back_closes_the_open_screen_first_then_asks_before_leaving_the_app()
+    {
+        AppState.UpdateStorageLocation(STORAGE_LOCATION.LOCAL);
+        var toasts = new List<ToastRequest>();
+        Get<IToastService>().ShowToastRequested += request => { toasts.Add(request); return Task.CompletedTask; };
+        var cut = Render<MainLayout>(ps => ps.Add(p => p.Body, (RenderFragment)(b => { b.OpenComponent<Home>(0); b.CloseComponent(); })));
+        Click(cut, "button[title=Menu]");
+        Click(cut, ".dropdown-item", "About app");
+        cut.WaitForElement("#homeModalTitle");
+
+        await cut.InvokeAsync(() => cut.Instance.HandleNativeBack(true));
+        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll("#homeModalTitle")));
+        Assert.Empty(toasts);
+
+        await cut.InvokeAsync(() => cut.Instance.HandleNativeBack(true));
+        Assert.Equal("Press back again to exit the app.", toasts.Single().Message);
     }
 }
