@@ -284,7 +284,7 @@ public partial class P11ColorPicker : ComponentBase
         if (HasValidationErrors)
         {
             __builder.OpenElement(26, "div");
-            __builder.AddAttribute(27, "class", "invalid-feedback");
+            __builder.AddAttribute(27, "class", "invalid-feedback d-block");
             // The message comes from the expression in ValidationFor, so it must point at the same
             // field used to build _fieldIdentifier.
             __builder.OpenComponent<ValidationMessage<string>>(28);

@@ -342,7 +342,7 @@ public class P11MonthPicker : ComponentBase
         if (HasValidationErrors)
         {
             builder.OpenElement(28, "div");
-            builder.AddAttribute(29, "class", "invalid-feedback");
+            builder.AddAttribute(29, "class", "invalid-feedback d-block");
             builder.OpenComponent<ValidationMessage<DateTime?>>(30);
             builder.AddComponentParameter(31, "For", ValidationFor);
             builder.CloseComponent();

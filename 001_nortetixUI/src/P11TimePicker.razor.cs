@@ -391,7 +391,7 @@ namespace nortetix.UI
             if (HasValidationErrors)
             {
                 __builder.OpenElement(29, "div");
-                __builder.AddAttribute(30, "class", "invalid-feedback");
+                __builder.AddAttribute(30, "class", "invalid-feedback d-block");
                 __builder.OpenComponent<ValidationMessage<TimeSpan?>>(31);
                 __builder.AddComponentParameter(32, "For", ValidationFor);
                 __builder.CloseComponent();
