@@ -73,8 +73,8 @@ app.MapPost("/api/login", async (LoginRequest request, HttpContext http) =>
 app.MapGet("/api/user", async (ClaimsPrincipal principal) =>
 {
     var (_, user) = await CurrentUser(principal);
-    return user == null ? Results.Unauthorized() : Results.Ok(UserInfo(user));
-}).RequireAuthorization();
+    return user == null ? Results.NoContent() : Results.Ok(UserInfo(user));
+});
 
 app.MapPost("/api/password", async (PasswordRequest request, ClaimsPrincipal principal) =>
 {

@@ -37,7 +37,7 @@ public class WebAuthentication(HttpClient http, IAppStateBase appState) : IAuthe
     }
 
     /// <summary>
-    /// 200 gives the user; 401 the code the server names ("no_user" when it names none); anything
+    /// 200 gives the user; 204 (nobody signed in) "no_user"; 401 the code the server names ("no_user" when it names none); anything
     /// else, or no answer, "no_connection".
     /// </summary>
     private static async Task<AuthenticationResultModel> Send(Func<Task<HttpResponseMessage>> request)
@@ -45,6 +45,10 @@ public class WebAuthentication(HttpClient http, IAppStateBase appState) : IAuthe
         try
         {
             using var response = await request();
+            if (response.StatusCode == HttpStatusCode.NoContent)
+            {
+                return new AuthenticationResultModel { out_err = nameof(MSG_CODES.no_user) };
+            }
             if (response.IsSuccessStatusCode)
             {
                 var user = await response.Content.ReadFromJsonAsync(JsonContext.Default.UserWebApi);
