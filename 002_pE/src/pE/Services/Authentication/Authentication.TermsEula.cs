@@ -85,9 +85,9 @@ namespace pE.Services.Authentication
             __builder.AddComponentParameter(3, "PlaceholderText", _appState.T("Select language"));
             __builder.AddComponentParameter(4, "AriaLabel", _appState.T("Select language"));
             __builder.AddComponentParameter(5, "Value", Language);
-            // Two-way binding: a picker change writes straight into Language, which the empty
-            // check above then leaves alone.
-            __builder.AddComponentParameter(6, "ValueChanged", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => Language = __value, Language));
+            // Two-way binding: a picker change writes into Language, which the empty check above
+            // then leaves alone, and loads that language's texts for the terms.
+            __builder.AddComponentParameter(6, "ValueChanged", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, async __value => { Language = __value; await _appState.LoadTranslations(false, __value); }, Language));
             __builder.AddComponentParameter(7, "ValueExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => Language));
             __builder.AddAttribute(8, "ChildContent", (RenderFragment)((__builder2) =>
             {
