@@ -109,6 +109,8 @@ app.MapPost("/api/partners", async (PartnerRequest request) =>
     var (_, second) = await FindUser(u => u["Account"]!.ToString() == request.Account2?.Trim().ToLowerInvariant());
     if (first == null || second == null || first == second) { return Results.NotFound(); }
     var partners = await store.LoadTable("SharingUsers");
+    string[] pair = [first["UnixTS"]!.ToString(), second["UnixTS"]!.ToString()];
+    if (partners.Any(p => pair.Contains(p!["AuthUsers_UnixTS"]!.ToString()) && pair.Contains(p!["AuthUsers_ShareTo_UnixTS"]!.ToString()))) { return Results.Ok(); }
     partners.Add(new JsonObject { ["AuthUsers_UnixTS"] = first["UnixTS"]!.ToString(), ["AuthUsers_ShareTo_UnixTS"] = second["UnixTS"]!.ToString(), ["SharingStatus"] = 1 });
     await store.SaveTable("SharingUsers", partners);
     return Results.Ok();

@@ -23,11 +23,12 @@ window.pE_Web = {
     },
 
     share: {
-        isSupported: function () { return typeof navigator.share === 'function'; },
+        // The clipboard stands in for a missing share sheet (shareText).
+        isSupported: function () { return typeof navigator.share === 'function' || !!navigator.clipboard; },
         // The share sheet; without one the text goes to the clipboard. Closing the sheet is no error.
         shareText: async function (title, text) {
             if (typeof navigator.share !== 'function') {
-                return navigator.clipboard.writeText(text);
+                return navigator.clipboard.writeText(title ? title + ': ' + text : text);
             }
             try {
                 await navigator.share({ title: title, text: text });

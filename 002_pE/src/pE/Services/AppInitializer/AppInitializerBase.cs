@@ -75,7 +75,7 @@ public class AppInitializerBase(IServiceProvider serviceProvider) : IAppInitiali
         if (pending.out_list is not { Count: > 0 } || !(await notification.RequestNotificationPermissionAsync()).out_value_bool) { return; }
         foreach (var todo in pending.out_list)
         {
-            await notification.ScheduleNotification(todo.ID.ToString(), todo.DisplayName, todo.Tasks, todo.RecordDateTimeUI!.Value);
+            await notification.ScheduleNotification(todo.UnixTS, todo.DisplayName, todo.Tasks, todo.RecordDateTimeUI!.Value);
         }
     }
 

@@ -115,7 +115,10 @@ public class CaseHandler(ITableStore store)
                     {
                         r["Int__CountFilter"] = filtered.Count;
                         r["Int__CountAll"] = all.Count;
-                        r["Int__IsEmpty"] = !Rows(tasks).Any(x => Str(x, "Todo_UnixTS") == Str(r, "UnixTS"));
+                        // Tasks: the summary of the task rows, which the list loads on expanding.
+                        var names = Rows(tasks).Where(x => Str(x, "Todo_UnixTS") == Str(r, "UnixTS")).Select(x => Str(x, "DisplayName")).ToList();
+                        r["Int__IsEmpty"] = names.Count == 0;
+                        if (names.Count > 0) { r["Tasks"] = string.Join(", ", names); }
                     }
                     return new CaseResult { rows = ToArray(filtered.Take(top)) };
                 }
@@ -190,7 +193,8 @@ public class CaseHandler(ITableStore store)
             case "Select>>AuthUsersTodo":
                 return new CaseResult { rows = ToArray(Rows(await store.LoadTable("AuthUsersTodo")).Where(r => Str(r, "Todo_UnixTS") == P("@Todo_UnixTS")).Select(r => r.DeepClone().AsObject())) };
             case "Save>>AuthUsersTodo":
-                await SaveSharing(P("@Todo_UnixTS"), P("@SharingUsersUnixTS"));
+                // Nothing ticked or unticked since the panel opened sends no list: nothing changes.
+                if (!string.IsNullOrEmpty(P("@SharingUsersUnixTS"))) { await SaveSharing(P("@Todo_UnixTS"), P("@SharingUsersUnixTS")); }
                 return new CaseResult { out_value_bool = true };
             case "ExistsEmailHashPasswordHash>>AuthUsers":
                 return new CaseResult

@@ -36,13 +36,18 @@ namespace mireRa.Shared.Pages.Forms
         [Parameter]
         public EventCallback OnClickCancel { get; set; }
 
+        private TasksModel? _item;
         private TasksModel _itemClone = new();
         private string? _imageError;
 
+        /// <summary>
+        /// A new copy only for another task object: a re-render of the list keeps what was typed.
+        /// </summary>
         protected override void OnParametersSet()
         {
-            if (_itemClone.UnixTS != item.UnixTS || _itemClone.ID != item.ID)
+            if (!ReferenceEquals(_item, item))
             {
+                _item = item;
                 _itemClone = (TasksModel)item.Clone();
             }
         }

@@ -13,6 +13,7 @@ using pE.Services.Platform;
 using pE.Services.SqlClient;
 using mireRa.Shared.Services;
 using pE.Utility;
+using System.Runtime.CompilerServices;
 using System.Text.Json;
 
 namespace mireRa.Shared.Pages.Forms
@@ -95,6 +96,10 @@ namespace mireRa.Shared.Pages.Forms
         /// One id is shared by every preview modal this component renders.
         /// </summary>
         private Guid _idGuid = Guid.NewGuid();
+        /// <summary>
+        /// The copy each listed entry's edit form works on, made when the edit starts.
+        /// </summary>
+        private readonly ConditionalWeakTable<TodoModel, TodoModel> _editClones = new();
         /// <summary>
         /// Maps a stored category color to its category. These keys must match the option values in
         /// CreateCategoryButtonRadio and the ranks in Sorting.
@@ -492,7 +497,7 @@ namespace mireRa.Shared.Pages.Forms
                                 });
 
                                 StateHasChanged();
-                                await Task.CompletedTask;
+                                await LoadTasks(item);
                             }));
                             __builder3.AddComponentParameter(102, "Style", "border-radius: 40px 10px 40px 10px;");
                             __builder3.AddComponentParameter(103, "IconClass", "bi bi-plus-circle fs-5");
@@ -507,6 +512,7 @@ namespace mireRa.Shared.Pages.Forms
                             __builder3.AddComponentParameter(110, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, async () =>
                             {
                                 item.Int__IsEdit = true;
+                                _editClones.AddOrUpdate(item, (TodoModel)item.Clone());
                                 item.Int__isSpinner_Edit = true;
                                 // The short delay lets the spinner render once before the edit
                                 // form replaces it.
@@ -615,7 +621,7 @@ namespace mireRa.Shared.Pages.Forms
                                 __builder3.AddComponentParameter(157, "CssClass", "ms-1 fw-bold w-100");
                                 __builder3.AddComponentParameter(158, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, async () =>
                                 {
-                                    if (item.Int__IsEmpty)
+                                    if (item.Int__IsEmpty && !item.Int__IsSharingFrom)
                                     {
                                         item.IsChecked = !item.IsChecked;
                                         await SaveIsChecked(item);
@@ -659,9 +665,9 @@ namespace mireRa.Shared.Pages.Forms
                                 else
                                 {
                                     __builder3.OpenComponent<TodoFormItem>(169);
-                                    // The form gets a clone, so edits do not touch the listed item
-                                    // until a save reloads the list.
-                                    __builder3.AddComponentParameter(170, "Item", (TodoModel)item.Clone());
+                                    // The form gets one clone per edit, kept across renders, so edits
+                                    // do not touch the listed item until a save reloads the list.
+                                    __builder3.AddComponentParameter(170, "Item", _editClones.GetValue(item, x => (TodoModel)x.Clone()));
                                     // LockByAddNewTodo tells the form whether this is the newly
                                     // added, unsaved entry.
                                     __builder3.AddComponentParameter(171, "IsNewItem", LockByAddNewTodo);
@@ -728,7 +734,7 @@ namespace mireRa.Shared.Pages.Forms
                                 foreach (var item_sub in List_tasks!.Where(x => x.Todo_UnixTS == item.UnixTS))
                                 {
                                     // A task inherits the shared flag from its entry, so its own
-                                    // toggle and migration controls follow the entry.
+                                    // toggle, tick and migration controls follow the entry.
                                     item_sub.Int__IsSharingFrom = item.Int__IsSharingFrom;
 
                                     __builder3.AddMarkupContent(190, "<hr style=\"color: darkgray;\">");
@@ -779,12 +785,14 @@ namespace mireRa.Shared.Pages.Forms
                                         __builder4.AddComponentParameter(216, "Value", item_sub.IsChecked);
                                         __builder4.AddComponentParameter(217, "Label", _appState!.T("done"));
                                         __builder4.AddComponentParameter(218, "CssClass", "mt-2");
+                                        __builder4.AddComponentParameter(271, "Disabled", item.Int__IsSharingFrom);
                                         __builder4.CloseComponent();
 
                                         __builder4.OpenComponent<P11Label>(219);
                                         __builder4.AddComponentParameter(220, "CssClass", "mt-2");
                                         __builder4.AddComponentParameter(221, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, async () =>
                                         {
+                                            if (item.Int__IsSharingFrom) { return; }
                                             item_sub.IsChecked = !item_sub.IsChecked;
                                             await SaveIsChecked(item, item_sub, item_sub.IsChecked);
                                         }));
@@ -1022,7 +1030,7 @@ namespace mireRa.Shared.Pages.Forms
 
         /// <summary>
         /// Re-queries the list with the serialized filter, replaces List_todo and publishes counts.
-        /// The current sort choice is not re-applied to the fresh list.
+        /// The current sort choice is applied to the fresh list.
         /// </summary>
         private async Task ModifyDataList(SearchForCategoryColorModel searchForCategoryColor)
         {
@@ -1053,6 +1061,7 @@ namespace mireRa.Shared.Pages.Forms
                     };
 
                     _appState!.RecordCounts = _recordCounts;
+                    await Sorting(OrderBy, SortingMode);
                 }
                 else
                 {
@@ -1547,7 +1556,7 @@ namespace mireRa.Shared.Pages.Forms
                             
                             // A reminder is scheduled only when it is active and still in the
                             // future. Any other case removes a pending reminder keyed by the entry
-                            // ID.
+                            // UnixTS.
                             if (hasLocalNotification && itemtodotasks.itemtodo_mig.RecordDateTimeUnix > timeNow)
                             {
                                 var permissionGranted = await _localNotification!.RequestNotificationPermissionAsync();
@@ -1556,7 +1565,7 @@ namespace mireRa.Shared.Pages.Forms
                                 {
                                     if (itemtodotasks.itemtodo_mig.RecordDateTimeUnix > DateTimeOffset.UtcNow.ToUnixTimeSeconds())
                                     {
-                                        await _localNotification.ScheduleNotification((itemtodotasks.itemtodo_mig.ID).ToString(), itemtodotasks.itemtodo_mig.DisplayName!, itemtodotasks.itemtodo_mig.Tasks!, itemtodotasks.itemtodo_mig.RecordDateTimeUI!.Value);
+                                        await _localNotification.ScheduleNotification(itemtodotasks.itemtodo_mig.UnixTS, itemtodotasks.itemtodo_mig.DisplayName!, itemtodotasks.itemtodo_mig.Tasks!, itemtodotasks.itemtodo_mig.RecordDateTimeUI!.Value);
                                     }
                                 }
                                 else
@@ -1566,7 +1575,7 @@ namespace mireRa.Shared.Pages.Forms
                             }
                             else
                             {
-                                await _localNotification!.RemovePendingNotification((itemtodotasks.itemtodo_mig.ID).ToString());
+                                await _localNotification!.RemovePendingNotification(itemtodotasks.itemtodo_mig.UnixTS);
                             }
 
                             // Only tasks flagged for migration are saved. Unflagged tasks are

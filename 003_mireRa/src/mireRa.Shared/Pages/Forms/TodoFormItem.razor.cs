@@ -408,7 +408,7 @@ namespace mireRa.Shared.Pages.Forms
                                 // open is then not scheduled.
                                 if (item.RecordDateTimeUnix > DateTimeOffset.UtcNow.ToUnixTimeSeconds())
                                 {
-                                    await _localNotification!.ScheduleNotification(item.ID.ToString(), item.DisplayName, item.Tasks, item.RecordDateTimeUI!.Value);
+                                    await _localNotification!.ScheduleNotification(item.UnixTS, item.DisplayName, item.Tasks, item.RecordDateTimeUI!.Value);
                                 }
                             }
                             else if (roScalar.out_value_bool == false)
@@ -418,7 +418,7 @@ namespace mireRa.Shared.Pages.Forms
                         }
                         else
                         {
-                            await _localNotification!.RemovePendingNotification(item.ID.ToString());
+                            await _localNotification!.RemovePendingNotification(item.UnixTS);
                         }
 
                         // Sub-tasks are created only for an entry whose ID is 0, which is the only
@@ -535,8 +535,8 @@ namespace mireRa.Shared.Pages.Forms
                     if (scalarModel is not null && string.IsNullOrEmpty(scalarModel.out_err))
                     {
                         // Deleting the entry also cancels its pending reminder, which is keyed by
-                        // the entry ID as a string.
-                        await _localNotification!.RemovePendingNotification(Item!.ID.ToString());
+                        // the entry's UnixTS.
+                        await _localNotification!.RemovePendingNotification(Item!.UnixTS);
                         await _toastService!.ShowSuccessAsync(_appState!.T("Data has been successfully deleted."), _appState!.T("Success"));
                     }
                     else
