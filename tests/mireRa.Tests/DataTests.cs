@@ -18,12 +18,6 @@ public class DataTests : AppTestContext
     private TodoService Todos => Get<TodoService>();
     private TasksService Tasks => Get<TasksService>();
 
-    private void SignIn(string user, STORAGE_LOCATION location)
-    {
-        AppState.UnixTS = user;
-        AppState.UpdateStorageLocation(location);
-    }
-
     private static string Filter(string category = "", string text = "") =>
         JsonSerializer.Serialize(new SearchForCategoryColorModel { CategoryColor = category, SearchFor = text });
 

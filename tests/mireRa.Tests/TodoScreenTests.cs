@@ -32,12 +32,6 @@ public class TodoScreenTests : AppTestContext
         _box = Render<P11MessageBox>();
     }
 
-    private void SignIn(string user, STORAGE_LOCATION location)
-    {
-        AppState.UnixTS = user;
-        AppState.UpdateStorageLocation(location);
-    }
-
     private async Task<TodoModel> Seed(string name, string category = "#dededc", STORAGE_LOCATION location = STORAGE_LOCATION.IndexedDb, params string[] tasks)
     {
         var todo = new TodoModel { DisplayName = name, CategoryColor = category };
