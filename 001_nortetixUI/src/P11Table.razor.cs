@@ -160,6 +160,12 @@ namespace nortetix.UI
             }
             else
             {
+                // A responsive table scrolls sideways inside Bootstrap's wrapper.
+                if (IsResponsive)
+                {
+                    builder.OpenElement(33, "div");
+                    builder.AddAttribute(34, "class", "table-responsive");
+                }
                 builder.OpenElement(8, "table");
                 builder.AddAttribute(9, "class", CalculatedCssClass);
 
@@ -221,6 +227,10 @@ namespace nortetix.UI
                 }
                 builder.CloseElement();
                 builder.CloseElement();
+                if (IsResponsive)
+                {
+                    builder.CloseElement();
+                }
             }
 
             // Cascade this table to the child P11Column components so they can register themselves

@@ -8,6 +8,8 @@ using nortetix.UI.Models;
 using nortetix.UI.Services;
 using pE.DbApp.Models;
 using pE.Services.AppState;
+using pE.Services.Authentication;
+using pE.Services.Dam;
 using pE.Utility;
 
 namespace mireRa.Tests;
@@ -98,6 +100,30 @@ public class AppTests : AppTestContext
 
         connectivity.WaitForAssertion(() => Assert.Contains("Offline", connectivity.Markup));
         storage.WaitForAssertion(() => Assert.Contains("Cloud and Local", storage.Markup));
+    }
+
+    [Fact]
+    public void The_footer_logo_opens_About()
+    {
+        AppState.UpdateStorageLocation(STORAGE_LOCATION.LOCAL);
+        var cut = Render<MainLayout>(ps => ps.Add(p => p.Body, (RenderFragment)(b => { b.OpenComponent<Home>(0); b.CloseComponent(); })));
+        cut.WaitForElement(".tpc-logo").Click();
+        cut.WaitForAssertion(() => Assert.Equal("About app", cut.Find("#homeModalTitle").TextContent));
+    }
+
+    [Fact]
+    public async Task A_device_only_user_saves_the_profile_after_the_local_data_is_deleted_and_has_no_password_to_change()
+    {
+        var provider = Get<AppAuthenticationStateProvider>();
+        await provider.UseLocalAsync();
+        Browser.IndexedDb.Clear();
+        await provider.UseLocalAsync();
+
+        var saved = await Get<IDamBase>().Save(new() { { "@Case_", "SaveExtend>>AuthUsers" }, { "@UnixTS", AppState.UnixTS }, { "@Alias", "anna" } });
+        Assert.Null(saved.out_err);
+        var form = Render<AuthenticationForm>();
+        Assert.Contains("Log out of the app", form.Markup);
+        Assert.DoesNotContain("User account password", form.Markup);
     }
 
     [Fact]

@@ -114,6 +114,25 @@ public class DataTests : AppTestContext
         Assert.False(list["Both"].Int__MigrationToMSSQL || list["Both"].Int__MigrationToSqLite);
         Assert.True(list["Device only"].Int__MigrationToMSSQL);
         Assert.True(list["Cloud only"].Int__MigrationToSqLite);
+
+        var filtered = (await Todos.LoadByFilter(Filter(), false)).out_list!;
+        Assert.Equal(new[] { 3, 3, 3 }, new[] { filtered.Count, filtered[0].Int__CountFilter, filtered[0].Int__CountAll });
+    }
+
+    [Fact]
+    public async Task With_storage_both_a_read_gets_the_answer_of_the_store_holding_the_to_do_and_DeleteCloudData_leaves_the_device()
+    {
+        SignIn("u1", STORAGE_LOCATION.IndexedDb);
+        var deviceOnly = await SaveTodo("Device only", location: STORAGE_LOCATION.CloudToClient);
+        await SaveTodo("Both");
+
+        var text = await Get<pE.Services.Dam.IDamBase>().Scalar(new() { { "@Case_", "SharingInfoByUnixTS>>Todo" }, { "@UnixTS", deviceOnly.UnixTS } });
+        Assert.Equal((null, "Device only: "), (text.out_err, text.out_value_str));
+
+        Assert.Null((await Get<pE.Services.Dam.IDamBase>().ExecQuery(new() { { "@Case_", "DeleteCloudData" }, { "@UnixTS", "u1" } })).out_err);
+        Assert.Empty(Server.CloudTables["Todo"]);
+        SignIn("u1", STORAGE_LOCATION.LOCAL);
+        Assert.Equal(new[] { "Both", "Device only" }, Names(await Todos.Load()));
     }
 
     [Fact]

@@ -23,6 +23,7 @@ public class FrameworkTests : AppTestContext
         cut.WaitForElement("select").Change("DE");
         cut.WaitForAssertion(() => Assert.Equal("DE", AppState.SelectedLanguage));
         Assert.Equal("Ja", AppState.T("Yes"));
+        Assert.Equal(("Konto", "Akzeptieren"), (AppState.T("Account"), AppState.T("Accept")));
         Assert.Equal("A key without a translation", AppState.T("A key without a translation"));
         Assert.Equal(LTR_RTL.LTR, AppState.LtrRtl);
 

@@ -43,7 +43,7 @@ public class NortetixUITests : AppTestContext
 
         cut.WaitForAssertion(() =>
         {
-            Assert.Equal(new[] { "Name", "Count" }, cut.FindAll("thead th").Select(th => th.TextContent));
+            Assert.Equal(new[] { "Name", "Count" }, cut.FindAll(".table-responsive > table > thead th").Select(th => th.TextContent));
             var cells = cut.FindAll("tbody tr").Select(tr => tr.QuerySelectorAll("td").Select(td => td.TextContent).ToArray()).ToArray();
             Assert.Equal(new[] { new[] { "Milk", "2 x" }, new[] { "Bread", "1 x" } }, cells);
         });

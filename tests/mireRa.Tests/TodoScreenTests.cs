@@ -331,6 +331,9 @@ public class TodoScreenTests : AppTestContext
         RenderList();
         await Press("Dentist", "Sharing todo");
         _cut.WaitForAssertion(() => Assert.Equal("Dentist: card", Browser.CallsTo("pE_Web.clipboard.writeText").Single()[0]));
+        await Tick("Copy text to clipboard", false);
+        await Tick("Copy text to clipboard");
+        Assert.Equal(new object?[] { "Dentist: card", "", "Dentist: card" }, Browser.CallsTo("pE_Web.clipboard.writeText").Select(a => a[0]));
         await ClickButton("Share Externally");
 
         Assert.Equal(new object?[] { "Dentist", "card" }, Browser.CallsTo("pE_Web.share.shareText").Single());

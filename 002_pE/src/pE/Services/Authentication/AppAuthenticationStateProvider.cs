@@ -11,8 +11,8 @@ namespace pE.Services.Authentication;
 /// <summary>
 /// Knows the app's user. With cloud or both storage it is the user signed in through
 /// IAuthenticationBase; with device-only storage (LOCAL) a local user without sign-in, whose id
-/// stays under LocalUserKey. Either fills IAppStateBase.UnixTS, IdP ("tpc", the app's own sign-in)
-/// and Is2FAActivated. Sign-in and the choice of device-only storage notify; a sign-out reloads
+/// stays under LocalUserKey. Either fills IAppStateBase.UnixTS, IdP ("tpc", the app's own sign-in,
+/// or "local") and Is2FAActivated. Sign-in and the choice of device-only storage notify; a sign-out reloads
 /// the app (AuthenticationLogout), which asks again.
 /// </summary>
 public class AppAuthenticationStateProvider(IAuthenticationBase authentication, IAppStateBase appState, IPlatformBase platform, CaseHandler device) : AuthenticationStateProvider
@@ -99,8 +99,11 @@ public class AppAuthenticationStateProvider(IAuthenticationBase authentication, 
         {
             id = appState.GenerateUniqueId();
             await platform.SetAsync(LocalUserKey, id);
-            // A row without credentials: the profile (AuthenticationExtend) has a row to change,
-            // a PIN check finds no password.
+        }
+        // A row without credentials, also when the device's data was deleted since: the profile
+        // (AuthenticationExtend) has a row to change, a PIN check finds no password.
+        if ((await device.Run(new Dictionary<string, string> { { "@Case_", "SelectExtend>>AuthUsers" }, { "@UnixTS", id } })).rows is not { Count: > 0 })
+        {
             await device.Run(new Dictionary<string, string>
             {
                 { "@Case_", "Save>>AuthUsers" },
@@ -116,7 +119,7 @@ public class AppAuthenticationStateProvider(IAuthenticationBase authentication, 
     private AuthenticationState SetUser(string unixTS, string alias, bool is2FAActivated, string authenticationType)
     {
         appState.UnixTS = unixTS;
-        appState.IdP = IdP;
+        appState.IdP = authenticationType;
         appState.Is2FAActivated = is2FAActivated;
         var identity = new ClaimsIdentity(
         [

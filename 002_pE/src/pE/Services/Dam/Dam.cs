@@ -17,7 +17,7 @@ public class Dam(IAppStateBase appState, CaseHandler device, HttpClient http) : 
     private static readonly JsonSerializerOptions _options = new() { PropertyNameCaseInsensitive = true };
 
     public Task<ScalarModel> Save(Dictionary<string, string> parameters) => Run(parameters);
-    public Task<ScalarModel> Scalar(Dictionary<string, string> parameters) => Run(parameters);
+    public Task<ScalarModel> Scalar(Dictionary<string, string> parameters) => Run(parameters, read: true);
     public Task<ScalarModel> ExecQuery(Dictionary<string, string> parameters) => Run(parameters);
 
     public async Task<ReadModel<T>> ReadData<T>(Dictionary<string, string> parameters)
@@ -49,6 +49,14 @@ public class Dam(IAppStateBase appState, CaseHandler device, HttpClient http) : 
             r!["Int__MigrationToSqLite"] = true;
             rows.Add(r.DeepClone());
         }
+        // Each store counted its own rows: the merged rows carry both counts, a row kept in both
+        // stores counted once.
+        int inBoth = localKeys.Count(cloudKeys.Contains);
+        foreach (string count in new[] { "Int__CountFilter", "Int__CountAll" })
+        {
+            int merged = ((int?)local.rows.FirstOrDefault()?[count] ?? 0) + ((int?)cloud.rows.FirstOrDefault()?[count] ?? 0) - inBoth;
+            foreach (var r in rows.Where(r => r![count] != null)) { r![count] = merged; }
+        }
         return ToReadModel<T>(null, rows);
     }
 
@@ -58,19 +66,22 @@ public class Dam(IAppStateBase appState, CaseHandler device, HttpClient http) : 
         if (storageLocation == STORAGE_LOCATION.ClientToCloud) { parameters["cmd_nosqlite"] = "no_local_query"; }
     }
 
-    private bool UseDevice(Dictionary<string, string> p) => !p.ContainsKey("cmd_nosqlite") && appState.StorageLocation != STORAGE_LOCATION.CLOUD;
+    /// <summary>DeleteCloudData is a cloud request: it never runs on the device.</summary>
+    private bool UseDevice(Dictionary<string, string> p) => !p.ContainsKey("cmd_nosqlite") && p.GetValueOrDefault("@Case_") != "DeleteCloudData" && appState.StorageLocation != STORAGE_LOCATION.CLOUD;
 
     private bool UseCloud(Dictionary<string, string> p) => !p.ContainsKey("cmd_nomssql") && appState.StorageLocation != STORAGE_LOCATION.LOCAL;
 
     /// <summary>
     /// Runs a write or a single-value request on every store it goes to: the first error wins,
-    /// the flags are or-ed, the first value is kept.
+    /// the flags are or-ed, the first value is kept. A read answered by one store gives that
+    /// store's answer.
     /// </summary>
-    private async Task<ScalarModel> Run(Dictionary<string, string> parameters)
+    private async Task<ScalarModel> Run(Dictionary<string, string> parameters, bool read = false)
     {
         var results = new List<CaseResult>();
         if (UseDevice(parameters)) { results.Add(await device.Run(parameters)); }
         if (UseCloud(parameters)) { results.Add(await Cloud(parameters)); }
+        if (read && results.Any(r => string.IsNullOrEmpty(r.out_err))) { results.RemoveAll(r => !string.IsNullOrEmpty(r.out_err)); }
         return new ScalarModel
         {
             out_err = results.Select(r => r.out_err).FirstOrDefault(e => !string.IsNullOrEmpty(e)),
