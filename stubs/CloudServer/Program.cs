@@ -1,7 +1,7 @@
 // Stand-in for the mireRa cloud server, which can't be had. It serves the published mireRa.Web,
 // answers the app's cloud data requests with the pE case handler on tables kept in files, and
 // signs users in: by account and password (an account is created at its first sign-in), with a
-// cookie session. POST /api/partners makes two accounts sharing partners.
+// cookie session. Sharing partners are made in the app, through the handler's cases.
 using System.Security.Claims;
 using System.Security.Cryptography;
 using System.Text.Json.Nodes;
@@ -103,19 +103,6 @@ app.MapPost("/api/logout", async (HttpContext http) =>
     return Results.Redirect("/");
 }).DisableAntiforgery();
 
-app.MapPost("/api/partners", async (PartnerRequest request) =>
-{
-    var (_, first) = await FindUser(u => u["Account"]!.ToString() == request.Account1?.Trim().ToLowerInvariant());
-    var (_, second) = await FindUser(u => u["Account"]!.ToString() == request.Account2?.Trim().ToLowerInvariant());
-    if (first == null || second == null || first == second) { return Results.NotFound(); }
-    var partners = await store.LoadTable("SharingUsers");
-    string[] pair = [first["UnixTS"]!.ToString(), second["UnixTS"]!.ToString()];
-    if (partners.Any(p => pair.Contains(p!["AuthUsers_UnixTS"]!.ToString()) && pair.Contains(p!["AuthUsers_ShareTo_UnixTS"]!.ToString()))) { return Results.Ok(); }
-    partners.Add(new JsonObject { ["AuthUsers_UnixTS"] = first["UnixTS"]!.ToString(), ["AuthUsers_ShareTo_UnixTS"] = second["UnixTS"]!.ToString(), ["SharingStatus"] = 1 });
-    await store.SaveTable("SharingUsers", partners);
-    return Results.Ok();
-});
-
 app.MapPost("/api/dam", async (Dictionary<string, string> parameters) => Results.Ok(await handler.Run(parameters))).RequireAuthorization();
 
 app.MapFallbackToFile("index.html");
@@ -125,4 +112,3 @@ app.Run();
 record LoginRequest(string? Account, string? Password);
 record PasswordRequest(string Password, string NewPassword);
 record TwoFactorRequest(bool Activated);
-record PartnerRequest(string? Account1, string? Account2);

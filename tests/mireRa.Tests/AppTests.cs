@@ -55,6 +55,18 @@ public class AppTests : AppTestContext
     }
 
     [Fact]
+    public async Task Manage_in_a_to_dos_sharing_panel_opens_the_partner_form()
+    {
+        SignIn("u1", STORAGE_LOCATION.CLOUD);
+        await Get<TodoService>().Save(new TodoModel { DisplayName = "Dentist", CategoryColor = "#dededc" }, "");
+        var cut = Render<Home>();
+        Click(cut, "button[title='Sharing todo']");
+        Click(cut, "button", "Manage");
+        cut.WaitForAssertion(() => Assert.Equal("Manage sharing", cut.Find("#homeModalTitle").TextContent));
+        cut.WaitForAssertion(() => Assert.Contains("Find a user by alias", cut.Markup));
+    }
+
+    [Fact]
     public async Task Import_adds_to_dos_with_their_tasks_and_a_CSV_export_lists_them()
     {
         AppState.UnixTS = "u1";

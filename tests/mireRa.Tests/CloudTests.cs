@@ -1,12 +1,13 @@
 using System.Diagnostics;
 using System.Net;
-using System.Net.Http.Json;
 using System.Net.Sockets;
 using System.Text.Json;
 using Microsoft.Extensions.DependencyInjection;
 using mireRa.Shared.Services;
+using nortetix.UI;
 using pE.DbApp.Models;
 using pE.Models;
+using pE.Pages;
 using pE.Services.AppState;
 using pE.Services.Authentication;
 using pE.Services.Dam;
@@ -75,22 +76,53 @@ public class CloudUser : AppTestContext
     }
 
     public async Task<List<TodoModel>> List() => (await Get<TodoService>().LoadByFilter(JsonSerializer.Serialize(new SearchForCategoryColorModel()), false)).out_list!;
+
+    public async Task<List<SharingUsersModel>> Partners() => (await Get<IDamBase>().ReadData<SharingUsersModel>(new()
+    {
+        { "@Case_", "Select>>SharingUsers" }, { "@AuthUsers_UnixTS", Get<IAppStateBase>().UnixTS }, { "cmd_nosqlite", "no_local_query" }
+    })).out_list!.Where(p => p.SharingStatus == (int)SHARING_STATUS.Accepted).ToList();
+
+    /// <summary>The partner form, and the message box it answers in.</summary>
+    public (IRenderedComponent<SharingUsers> Form, IRenderedComponent<P11MessageBox> Box) PartnerForm() => (Render<SharingUsers>(), Render<P11MessageBox>());
+
+    public static void Search(IRenderedComponent<SharingUsers> form, string alias)
+    {
+        form.Find("input").Input(alias);
+        AppTestContext.Click(form, "button", "Search");
+    }
+
+    /// <summary>The text of the message box shown, answered with the button.</summary>
+    public static string Answer(IRenderedComponent<P11MessageBox> box, string button = "Ok")
+    {
+        string text = string.Empty;
+        box.WaitForAssertion(() => text = box.Find(".modal-body").TextContent.Trim());
+        box.FindAll(".modal-footer button").Single(b => b.TextContent == button).Click();
+        return text;
+    }
 }
 
 public class CloudTests(StandIn standIn) : IClassFixture<StandIn>
 {
     [Fact]
-    public async Task A_to_do_shared_in_the_cloud_is_listed_read_only_for_the_partner()
+    public async Task Partners_made_in_the_partner_form_see_a_shared_to_do_read_only_until_one_deletes_the_partnership()
     {
         using var anna = new CloudUser(standIn);
         using var ben = new CloudUser(standIn);
         Assert.Null(await anna.SignIn("anna@example.ch", "pw-anna"));
         Assert.Null(await ben.SignIn("ben@example.ch", "pw-ben"));
-        (await anna.Http.PostAsJsonAsync("api/partners", new { Account1 = "anna@example.ch", Account2 = "ben@example.ch" })).EnsureSuccessStatusCode();
         string annaId = anna.Get<IAppStateBase>().UnixTS, benId = ben.Get<IAppStateBase>().UnixTS;
 
-        var partners = await anna.Get<IDamBase>().ReadData<SharingUsersModel>(new() { { "@Case_", "Select>>SharingUsers" }, { "@AuthUsers_UnixTS", annaId }, { "cmd_nosqlite", "no_local_query" } });
-        Assert.Equal(benId, partners.out_list!.Single().Int__AuthUsers_UnixTS);
+        var (benForm, benBox) = ben.PartnerForm();
+        CloudUser.Search(benForm, "anna");
+        benForm.WaitForAssertion(() => Assert.Equal(("anna", "_content/pE/img/avatar.jpg"), (benForm.Find("strong").TextContent, benForm.Find("img").GetAttribute("src"))));
+        AppTestContext.Click(benForm, "button", "Send sharing request");
+        benForm.WaitForAssertion(() => Assert.Equal("Waiting", benForm.Find("tbody .badge").TextContent));
+        var (annaForm, _) = anna.PartnerForm();
+        AppTestContext.Click(annaForm, "button", "Accept");
+        annaForm.WaitForAssertion(() => Assert.Equal("Partner", annaForm.Find("tbody .badge").TextContent));
+
+        Assert.Equal(benId, (await anna.Partners()).Single().Int__AuthUsers_UnixTS);
+        Assert.Equal(annaId, (await ben.Partners()).Single().Int__AuthUsers_UnixTS);
         string sharing = JsonSerializer.Serialize(new[] { new SharingInfoJsonModel { IsChecked = "1", AuthUsers_UnixTS = benId, AuthUsers_ShareFrom_UnixTS = annaId } });
         await anna.SaveTodo("Shared plan", sharing);
         await anna.SaveTodo("Anna only");
@@ -99,6 +131,43 @@ public class CloudTests(StandIn standIn) : IClassFixture<StandIn>
         var benList = await ben.List();
         Assert.Equal("Shared plan", benList.Single().DisplayName);
         Assert.True(benList.Single().Int__IsSharingFrom);
+
+        benForm = ben.Render<SharingUsers>();
+        AppTestContext.Click(benForm, "button", "Delete");
+        CloudUser.Answer(benBox, "Yes");
+        benForm.WaitForAssertion(() => Assert.Empty(benForm.FindAll("tbody tr")));
+        Assert.Empty(await ben.List());
+        Assert.Empty(await anna.Partners());
+        Assert.Equal(2, (await anna.List()).Count);
+    }
+
+    [Fact]
+    public async Task The_partner_form_answers_each_wrong_alias_and_a_repeated_request_and_a_rejected_request_makes_no_partners()
+    {
+        using var fay = new CloudUser(standIn);
+        using var gil = new CloudUser(standIn);
+        Assert.Null(await fay.SignIn("fay@example.ch", "pw"));
+        Assert.Null(await gil.SignIn("gil@example.ch", "pw"));
+        var (form, box) = fay.PartnerForm();
+
+        AppTestContext.Click(form, "button", "Search");
+        Assert.Equal("Please enter an alias.", CloudUser.Answer(box));
+        CloudUser.Search(form, "nobody");
+        Assert.Equal("No user has this alias.", CloudUser.Answer(box));
+        CloudUser.Search(form, "FAY");
+        Assert.Equal("This is your own alias.", CloudUser.Answer(box));
+        CloudUser.Search(form, "gil");
+        AppTestContext.Click(form, "button", "Send sharing request");
+        form.WaitForAssertion(() => Assert.Single(form.FindAll("tbody tr")));
+        CloudUser.Search(form, "gil");
+        AppTestContext.Click(form, "button", "Send sharing request");
+        Assert.Equal("A sharing request or partnership with this user already exists.", CloudUser.Answer(box));
+
+        var (gilForm, _) = gil.PartnerForm();
+        AppTestContext.Click(gilForm, "button", "Reject");
+        gilForm.WaitForAssertion(() => Assert.Equal("Rejected", gilForm.Find("tbody .badge").TextContent));
+        Assert.Empty(await fay.Partners());
+        Assert.Empty(await gil.Partners());
     }
 
     [Fact]

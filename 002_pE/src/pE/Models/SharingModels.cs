@@ -32,7 +32,9 @@ public class SharingInfoJsonModel
 /// </summary>
 public class SharingUsersModel
 {
-    /// <summary>1 = accepted partnership.</summary>
+    /// <summary>The entry's id.</summary>
+    public string UnixTS { get; set; } = string.Empty;
+    /// <summary>A SHARING_STATUS: 1 = accepted partnership.</summary>
     public int SharingStatus { get; set; }
     public string AuthUsers_UnixTS { get; set; } = string.Empty;
     public string AuthUsers_ShareTo_UnixTS { get; set; } = string.Empty;

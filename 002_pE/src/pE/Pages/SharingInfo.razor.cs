@@ -122,7 +122,7 @@ public partial class SharingInfo
                     }
                     // Only users with SharingStatus 1 are listed, but the checked state is worked
                     // out above for every row first.
-                    if (item != null && item.SharingStatus == 1)
+                    if (item != null && item.SharingStatus == (int)SHARING_STATUS.Accepted)
                     {
                         // The entry's own UnixTS is the signed-in user's id, and ShareTo holds the
                         // other user's id taken from the Int__ fields.

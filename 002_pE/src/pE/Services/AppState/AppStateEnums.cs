@@ -80,4 +80,15 @@ public enum MSG_CODES
     no_result,
     empty_pollingid,
     no_userid,
+    own_alias,
+}
+
+/// <summary>
+/// State of an entry of the table SharingUsers: a sharing request and its answer.
+/// </summary>
+public enum SHARING_STATUS
+{
+    Requested = 0,
+    Accepted = 1,
+    Rejected = 2,
 }

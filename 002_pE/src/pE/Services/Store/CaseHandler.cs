@@ -1,5 +1,6 @@
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using pE.Services.AppState;
 using pE.Services.SqlClient;
 
 namespace pE.Services.Store;
@@ -190,6 +191,48 @@ public class CaseHandler(ITableStore store)
                         });
                     return new CaseResult { rows = ToArray(rows) };
                 }
+            case "SelectByAlias>>AuthUsers":
+                {
+                    var (found, err) = FindByAlias(await store.LoadTable("AuthUsers"), P("@Alias"), user);
+                    return found == null ? new CaseResult { out_err = err }
+                        : new CaseResult { rows = new JsonArray(new JsonObject { ["Alias"] = Str(found, "Alias"), ["AliasImgJpegThumbnail"] = Str(found, "AliasImgJpegThumbnail") }) };
+                }
+            case "Save>>SharingUsers":
+                {
+                    // A sharing request to the user with the alias; one entry at most between two users.
+                    var (found, err) = FindByAlias(await store.LoadTable("AuthUsers"), P("@Alias"), user);
+                    if (found == null) { return new CaseResult { out_err = err }; }
+                    string partner = Str(found, "UnixTS");
+                    var entries = await store.LoadTable("SharingUsers");
+                    if (Rows(entries).Any(r => IsBetween(r, user, partner, "AuthUsers_UnixTS", "AuthUsers_ShareTo_UnixTS")))
+                    {
+                        return new CaseResult { out_err = "record_exists_no_adding" };
+                    }
+                    entries.Add(new JsonObject { ["UnixTS"] = P("@UnixTS"), ["AuthUsers_UnixTS"] = user, ["AuthUsers_ShareTo_UnixTS"] = partner, ["SharingStatus"] = (int)SHARING_STATUS.Requested });
+                    await store.SaveTable("SharingUsers", entries);
+                    return new CaseResult { out_value_str = P("@UnixTS"), out_value_bool = true };
+                }
+            case "UpdateSharingStatus>>SharingUsers":
+                {
+                    // Only the user the request went to answers it.
+                    var entries = await store.LoadTable("SharingUsers");
+                    var entry = Rows(entries).FirstOrDefault(r => Str(r, "UnixTS") == P("@UnixTS") && Str(r, "AuthUsers_ShareTo_UnixTS") == user);
+                    if (entry == null) { return new CaseResult { out_err = "no_result" }; }
+                    entry["SharingStatus"] = int.Parse(P("@SharingStatus"));
+                    await store.SaveTable("SharingUsers", entries);
+                    return new CaseResult { out_value_bool = true };
+                }
+            case "Delete>>SharingUsers":
+                {
+                    // Either user deletes the entry; the to-dos they shared with each other go with it.
+                    var entry = Rows(await store.LoadTable("SharingUsers"))
+                        .FirstOrDefault(r => Str(r, "UnixTS") == P("@UnixTS") && (Str(r, "AuthUsers_UnixTS") == user || Str(r, "AuthUsers_ShareTo_UnixTS") == user));
+                    if (entry == null) { return new CaseResult { out_err = "no_result" }; }
+                    string first = Str(entry, "AuthUsers_UnixTS"), second = Str(entry, "AuthUsers_ShareTo_UnixTS");
+                    await RemoveWhere("SharingUsers", r => Str(r, "UnixTS") == P("@UnixTS"));
+                    await RemoveWhere("AuthUsersTodo", r => IsBetween(r, first, second, "AuthUsers_UnixTS", "AuthUsers_ShareFrom_UnixTS"));
+                    return new CaseResult { out_value_bool = true };
+                }
             case "Select>>AuthUsersTodo":
                 return new CaseResult { rows = ToArray(Rows(await store.LoadTable("AuthUsersTodo")).Where(r => Str(r, "Todo_UnixTS") == P("@Todo_UnixTS")).Select(r => r.DeepClone().AsObject())) };
             case "Save>>AuthUsersTodo":
@@ -295,6 +338,20 @@ public class CaseHandler(ITableStore store)
         }
         await store.SaveTable("AuthUsersTodo", rows);
     }
+
+    /// <summary>
+    /// The user a sharing request goes to, found by the alias set in the profile: nobody with the
+    /// alias, or the user himself, is an error.
+    /// </summary>
+    private static (JsonObject? found, string? err) FindByAlias(JsonArray users, string alias, string user)
+    {
+        var found = Rows(users).FirstOrDefault(r => alias.Trim() != string.Empty && string.Equals(Str(r, "Alias"), alias.Trim(), StringComparison.OrdinalIgnoreCase));
+        return found == null ? (null, "no_user") : Str(found, "UnixTS") == user ? (null, "own_alias") : (found, null);
+    }
+
+    /// <summary>Whether the row's two user fields hold the two users, in either order.</summary>
+    private static bool IsBetween(JsonObject row, string first, string second, string field1, string field2) =>
+        Str(row, field1) == first && Str(row, field2) == second || Str(row, field1) == second && Str(row, field2) == first;
 
     private async Task RemoveWhere(string table, Func<JsonObject, bool> match)
     {
