@@ -124,7 +124,7 @@ public class AppTests : AppTestContext
     }
 
     [Fact]
-    public async Task A_device_only_user_saves_the_profile_after_the_local_data_is_deleted_and_has_no_password_to_change()
+    public async Task A_device_only_user_saves_the_profile_after_the_local_data_is_deleted_and_has_the_PIN_section()
     {
         var provider = Get<AppAuthenticationStateProvider>();
         await provider.UseLocalAsync();
@@ -134,8 +134,8 @@ public class AppTests : AppTestContext
         var saved = await Get<IDamBase>().Save(new() { { "@Case_", "SaveExtend>>AuthUsers" }, { "@UnixTS", AppState.UnixTS }, { "@Alias", "anna" } });
         Assert.Null(saved.out_err);
         var form = Render<AuthenticationForm>();
-        Assert.Contains("Log out of the app", form.Markup);
-        Assert.DoesNotContain("User account password", form.Markup);
+        Assert.Contains(">PIN</legend>", form.Markup);
+        Assert.DoesNotContain("2FA / Otp", form.Markup);
     }
 
     [Fact]

@@ -11,8 +11,8 @@ namespace pE.Services.Authentication;
 /// <summary>
 /// Knows the app's user. With cloud or both storage it is the user signed in through
 /// IAuthenticationBase; with device-only storage (LOCAL) a local user without sign-in, whose id
-/// stays under LocalUserKey. Either fills IAppStateBase.UnixTS, IdP ("tpc", the app's own sign-in,
-/// or "local") and Is2FAActivated. Sign-in and the choice of device-only storage notify; a sign-out reloads
+/// stays under LocalUserKey. Either fills IAppStateBase.UnixTS, IdP ("tpc", the app's own sign-in)
+/// and Is2FAActivated. Sign-in and the choice of device-only storage notify; a sign-out reloads
 /// the app (AuthenticationLogout), which asks again.
 /// </summary>
 public class AppAuthenticationStateProvider(IAuthenticationBase authentication, IAppStateBase appState, IPlatformBase platform, CaseHandler device) : AuthenticationStateProvider
@@ -119,7 +119,7 @@ public class AppAuthenticationStateProvider(IAuthenticationBase authentication, 
     private AuthenticationState SetUser(string unixTS, string alias, bool is2FAActivated, string authenticationType)
     {
         appState.UnixTS = unixTS;
-        appState.IdP = authenticationType;
+        appState.IdP = IdP;
         appState.Is2FAActivated = is2FAActivated;
         var identity = new ClaimsIdentity(
         [
