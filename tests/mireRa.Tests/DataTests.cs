@@ -120,6 +120,22 @@ public class DataTests : AppTestContext
     }
 
     [Fact]
+    public async Task With_storage_both_a_to_do_or_task_kept_in_one_store_is_ticked_there_without_an_error()
+    {
+        SignIn("u1", STORAGE_LOCATION.IndexedDb);
+        var deviceOnly = await SaveTodo("Device only", location: STORAGE_LOCATION.CloudToClient);
+        var plants = new TasksModel { DisplayName = "water plants", Todo_UnixTS = deviceOnly.UnixTS };
+        await Tasks.Save(plants, STORAGE_LOCATION.CloudToClient);
+        var cloudOnly = await SaveTodo("Cloud only", location: STORAGE_LOCATION.ClientToCloud);
+        cloudOnly.IsChecked = true;
+
+        Assert.Null((await Tasks.SaveIsChecked(plants, true)).out_err);
+        Assert.Null((await Todos.SaveIsChecked(cloudOnly)).out_err);
+        Assert.True((await Tasks.LoadByTodo_UnixTS(deviceOnly.UnixTS)).out_list!.Single().IsChecked);
+        Assert.Equal(new[] { "Cloud only" }, Names(await Todos.LoadByFilter(Filter(), true)));
+    }
+
+    [Fact]
     public async Task With_storage_both_a_read_gets_the_answer_of_the_store_holding_the_to_do_and_DeleteCloudData_leaves_the_device()
     {
         SignIn("u1", STORAGE_LOCATION.IndexedDb);

@@ -87,7 +87,9 @@ public class CaseHandler(ITableStore store)
                     string table = c.EndsWith("Todo") ? "Todo" : "Tasks";
                     var rows = await store.LoadTable(table);
                     var row = Find(rows, "UnixTS", P("@UnixTS"));
-                    if (row == null) { return new CaseResult { out_err = "no_result" }; }
+                    // A store without the row changes nothing and is no error: with storage both
+                    // the other store may hold it.
+                    if (row == null) { return new CaseResult(); }
                     row["IsChecked"] = P("@IsChecked") == "1";
                     row["LastUpdateUnixTS"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
                     await store.SaveTable(table, rows);
