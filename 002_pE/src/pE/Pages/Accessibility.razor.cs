@@ -160,6 +160,7 @@ public partial class Accessibility : ComponentBase, IDisposable
         }
         catch (Exception ex)
         {
+            isSaving = false;
             await _messageBoxService.ShowOkAsync(title: _appState.T("Error"), bodyMessage: _appState.T(Appl.DefaultErrorText) + " " + ErrorHelper.GetErrorContext(ex.Message, nameof(OnSaveAccessibility)));
         }
     }

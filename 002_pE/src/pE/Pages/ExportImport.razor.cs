@@ -205,8 +205,7 @@ namespace pE.Pages{
                     filename = filename + "." +  extension;
 
                     // The generators catch their own errors and leave the stream empty when they
-                    // fail. With an empty stream nothing is saved, but the success toast below
-                    // still appears.
+                    // fail. With an empty stream nothing is saved and no success is reported.
                     if (stream.Length > 0) {
                         // The generators leave the stream at its end, so it has to be rewound
                         // before the platform service reads it.
@@ -225,9 +224,9 @@ namespace pE.Pages{
                             await _messageBoxService.ShowOkAsync(_appState.T("Error"), _appState.T(Appl.DefaultErrorText) + " " + ErrorHelper.GetErrorContext(tx.Message));
                             return;
                         }
-                    }
 
-                    await _toastService.ShowSuccessAsync(_appState.T("The data has been successfully exported."), _appState.T("Success"));
+                        await _toastService.ShowSuccessAsync(_appState.T("The data has been successfully exported."), _appState.T("Success"));
+                    }
                 }
             }
             catch (Exception tx) {
@@ -310,6 +309,7 @@ namespace pE.Pages{
                 }
             }
             catch (Exception tx) {
+                stream.SetLength(0);
                 await _messageBoxService.ShowOkAsync(_appState.T("Error"), _appState.T(Appl.DefaultErrorText) + " " + ErrorHelper.GetErrorContext(tx.Message));
             }
 
@@ -375,6 +375,7 @@ namespace pE.Pages{
                 }
             }
             catch (Exception tx) {
+                stream.SetLength(0);
                 await _messageBoxService.ShowOkAsync(_appState.T("Error"), _appState.T(Appl.DefaultErrorText) + " " + ErrorHelper.GetErrorContext(tx.Message));
             }
         }
@@ -399,8 +400,8 @@ namespace pE.Pages{
 
                     xml.WriteStartDocument();
                     
-                    // 'SelectedTable' is used as the root element name
-                    xml.WriteStartElement(SelectedTable);
+                    // 'SelectedTable', sanitized like the column names, is used as the root element name
+                    xml.WriteStartElement(XmlConvert.EncodeName(SelectedTable));
 
                     // 3. Iterate Data Rows
                     foreach (var rowValues in dataRows) {
@@ -431,6 +432,7 @@ namespace pE.Pages{
                 }
             }
             catch (Exception tx) {
+                stream.SetLength(0);
                 await _messageBoxService.ShowOkAsync(_appState.T("Error"), _appState.T(Appl.DefaultErrorText) + " " + ErrorHelper.GetErrorContext(tx.Message));
             }
 

@@ -116,13 +116,16 @@ namespace pE.Pages
                         }
                         else
                         {
-                            await _messageBoxService.ShowOkAsync(
-                                _appState?.T("Error") ?? "Error",
-                                $"{_appState?.T(Appl.DefaultErrorText)} {(selectedLanguage != null ? selectedLanguage.out_err : "Unknown: Eula")}"
-                            );
-                            // If nothing is stored or the read reports an error, the message box
-                            // is shown first and then the component falls back to "EN" so the
+                            // Only a failed read shows the message box; with nothing stored, or
+                            // after the message box, the component falls back to "EN" so the
                             // select can still render.
+                            if (selectedLanguage == null || !string.IsNullOrEmpty(selectedLanguage.out_err))
+                            {
+                                await _messageBoxService.ShowOkAsync(
+                                    _appState?.T("Error") ?? "Error",
+                                    $"{_appState?.T(Appl.DefaultErrorText)} {(selectedLanguage != null ? selectedLanguage.out_err : "Unknown: Eula")}"
+                                );
+                            }
                             _selectedLanguage = "EN";
                         }
                     }
