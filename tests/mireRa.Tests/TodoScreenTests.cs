@@ -231,12 +231,18 @@ public class TodoScreenTests : AppTestContext
     }
 
     [Fact]
-    public async Task A_task_is_renamed_in_its_form_and_another_deleted()
+    public async Task A_task_is_renamed_in_its_form_and_another_deleted_after_a_new_task_was_cancelled()
     {
         var todo = await Seed("Groceries", tasks: new[] { "Milk", "Bread" });
         RenderList();
         await ClickName("Groceries");
+        await Press("Groceries", "Add task");
+        await ClickButton("Cancel");
+        await ClickName("Groceries"); // collapses
+        await ClickName("Groceries"); // expands again: no new task, and the tasks' forms are not locked by it
         await Click(() => Row("Milk", task: true).QuerySelector("button[aria-label=Expand]")!);
+        Assert.Single(_cut.FindAll("input[placeholder=Task]"));
+        Assert.False(_cut.FindAll("button").Single(b => b.TextContent == "Delete").HasAttribute("disabled"));
         await Type("input[placeholder=Task]", "Oat milk");
         await ClickButton("Save");
         Assert.Equal(new[] { "Oat milk", "Bread" }, await StoredTasks(todo));

@@ -123,7 +123,8 @@ namespace mireRa.Shared.Pages.Forms
         /// </summary>
         bool LockByAddNewTodo = false;
         /// <summary>
-        /// Passed to TasksForm as IsNewItem. It is reset after a task is saved or deleted.
+        /// Passed to TasksForm as IsNewItem. It is reset after a task is saved or deleted, or the
+        /// new task is cancelled.
         /// </summary>
         bool LockByAddNewTask = false;
 
@@ -850,7 +851,9 @@ namespace mireRa.Shared.Pages.Forms
                                             // Cancel drops only unsaved tasks (ID 0) whose
                                             // LastUpdateUnixTS matches this one. Two placeholders
                                             // created in the same second would both be removed.
+                                            // Cancelling the placeholder ends the add-task state.
                                             List_tasks!.RemoveAll(x => x.ID == 0 && x.LastUpdateUnixTS == item_sub.LastUpdateUnixTS);
+                                            if (item_sub.ID == 0) { item.Int__AddNewTask = false; LockByAddNewTask = false; }
                                             item_sub.Int__isExpanded = false;
                                             StateHasChanged();
                                         }));
