@@ -816,7 +816,7 @@ namespace mireRa.Shared.Pages.Forms
                                             __builder4.AddAttribute(229, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, async () =>
                                             {
                                                 await LoadImgJpeg(item_sub);
-                                                item_sub.Int__isPreviewOpen = true;
+                                                item_sub.Int__isPreviewOpen = !string.IsNullOrEmpty(item_sub.imgJpeg);
                                             }));
                                             __builder4.CloseElement();
                                         }
@@ -865,8 +865,8 @@ namespace mireRa.Shared.Pages.Forms
 
                                     __builder3.CloseComponent();
 
-                                    // The modal needs both a thumbnail and the open flag. imgJpeg
-                                    // is set by LoadImgJpeg before the flag is raised.
+                                    // The modal needs both a thumbnail and the open flag. The flag
+                                    // is raised only when LoadImgJpeg has set imgJpeg.
                                     if (!string.IsNullOrEmpty(item_sub.imgJpegThumbnail) && item_sub.Int__isPreviewOpen)
                                     {
                                         __builder3.OpenComponent<P11ModalNative>(241);
