@@ -426,10 +426,10 @@ namespace mireRa.Shared.Pages.Forms
                         // ID 0, its Tasks string is expanded into new task rows as well.
                         if (item.ID == 0 && !string.IsNullOrEmpty(item.Tasks))
                         {
-                            // Empty pieces are dropped and each piece is trimmed below. For
-                            // example, "Yoga, Study,,Call" gives three tasks, "Yoga", "Study" and
+                            // Each piece is trimmed, and empty or blank pieces are dropped. For
+                            // example, "Yoga, Study,, ,Call" gives three tasks, "Yoga", "Study" and
                             // "Call". A string made only of commas creates no tasks.
-                            var taskItems = item.Tasks.Split(',', StringSplitOptions.RemoveEmptyEntries);
+                            var taskItems = item.Tasks.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
                             foreach (var task in taskItems)
                             {
                                 var taskModel = new TasksModel();
@@ -504,10 +504,18 @@ namespace mireRa.Shared.Pages.Forms
                                 DialogPurpose.Question, _appState!.T("Yes"), _appState!.T("No")))
                         {
                             case MessageBoxResult.Yes:
-                                // When the user answers Yes, the tasks are removed first. The
-                                // scalar result is then replaced by the result of the entry
-                                // delete, so only that later result decides which message appears.
+                                // When the user answers Yes, the tasks are removed first. If that
+                                // fails, the error is shown and the entry is kept, so no task is
+                                // left without its entry.
                                 scalarModel = await _tasksService!.DeleteByTodo(Item!.UnixTS);
+                                if (scalarModel is null || !string.IsNullOrEmpty(scalarModel.out_err))
+                                {
+                                    deleteTodo = false;
+                                    string serr = scalarModel?.out_err is not null ? scalarModel.out_err : "_tasksService!.DeleteByTodo";
+
+                                    _ = await _messageBoxService!.ShowOkAsync(_appState!.T("Error"),
+                                        _appState!.T(Appl.DefaultErrorText) + " " + serr);
+                                }
                                 break;
 
                             case MessageBoxResult.No:
