@@ -109,10 +109,8 @@ public class Help2FA : ComponentBase
         switch (Language)
         {
             case "EN":
-                // The manual link's suffix comes from _appState.SelectedLanguage, not from
-                // Language. When Language came from storage or the "EN" fallback, the PDF name
-                // therefore follows app state. A null SelectedLanguage concatenates as empty,
-                // giving "mireRaUserGuide_.pdf". The verbatim literal begins with a line break
+                // The manual link's suffix is the resolved Language, also when it came from
+                // storage or the "EN" fallback. The verbatim literal begins with a line break
                 // right after @", and its inner line endings are those of this source file; only
                 // the final "\r\n" is fixed. Every case keeps the same layout: three numbered
                 // sections, the two gif paths on their own lines, the two authenticator links,
@@ -142,7 +140,7 @@ https://www.microsoft.com/en-us/security/mobile-authenticator-app
 
 Note
 A detailed description of the application can be found in our linked user manual
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                 break;
             case "DE":
                 Body = @"
@@ -170,7 +168,7 @@ https://www.microsoft.com/en-us/security/mobile-authenticator-app
 
 Hinweis
 Eine detaillierte Beschreibung der Anwendung finden Sie in unserem verlinkten Benutzerhandbuch
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                 break;
             case "FR":
                 Body = @"
@@ -198,7 +196,7 @@ https://www.microsoft.com/en-us/security/mobile-authenticator-app
 
 Note
 Une description détaillée de l'application se trouve dans notre manuel utilisateur lié
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                 break;
             case "IT":
                 Body = @"
@@ -226,7 +224,7 @@ https://www.microsoft.com/en-us/security/mobile-authenticator-app
 
 Nota
 Una descrizione dettagliata dell'applicazione si trova nel nostro manuale utente collegato
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                 break;
             case "AR":
                 Body = @"
@@ -254,7 +252,7 @@ https://www.microsoft.com/en-us/security/mobile-authenticator-app
 
 ملاحظة
 وصف مفصل للتطبيق موجود في دليل المستخدم المرتبط لدينا
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                 break;
             case "ZH":
                 Body = @"
@@ -282,7 +280,7 @@ https://www.microsoft.com/en-us/security/mobile-authenticator-app
 
 注意
 应用的详细说明可在我们链接的用户手册中找到
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                 break;
             case "HI":
                 Body = @"
@@ -310,7 +308,7 @@ https://www.microsoft.com/en-us/security/mobile-authenticator-app
 
 नोट
 एप्लिकेशन का विस्तृत विवरण हमारे लिंक किए गए यूजर मैनुअल में मिल सकता है
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                 break;
             case "ES":
                 Body = @"
@@ -338,7 +336,7 @@ https://www.microsoft.com/en-us/security/mobile-authenticator-app
 
 Nota
 Una descripción detallada de la aplicación se encuentra en nuestro manual de usuario vinculado
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                 break;
             case "ID":
                 Body = @"
@@ -366,7 +364,7 @@ https://www.microsoft.com/en-us/security/mobile-authenticator-app
 
 Catatan
 Deskripsi rinci aplikasi dapat ditemukan di manual pengguna yang tertaut kami
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                 break;
             case "PT":
                 Body = @"
@@ -394,7 +392,7 @@ https://www.microsoft.com/en-us/security/mobile-authenticator-app
 
 Nota
 Uma descrição detalhada do aplicativo está disponível em nosso manual do usuário vinculado
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                 break;
             // SRL and SRC carry the same text, in Latin and Cyrillic script respectively.
             case "SRL":
@@ -423,7 +421,7 @@ https://www.microsoft.com/en-us/security/mobile-authenticator-app
 
 Napomena
 Detaljan opis aplikacije nalazi se u našem povezanom korisničkom priručniku
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                 break;
             case "SRC":
                 Body = @"
@@ -451,7 +449,7 @@ https://www.microsoft.com/en-us/security/mobile-authenticator-app
 
 Напомена
 Детаљан опис апликације налази се у нашем повезаном корисничком приручнику
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                 break;
         }
     }

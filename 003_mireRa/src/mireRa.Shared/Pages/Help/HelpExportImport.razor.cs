@@ -99,8 +99,7 @@ protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Renderin
         // Raw interpolated string: the indentation of the closing quotes is stripped from every
         // line, and each content line must be indented at least that far. A literal brace would
         // have to be doubled, because single braces mark interpolation. The manual link takes its
-        // suffix from _appState.SelectedLanguage, not from Language, so the two can differ when
-        // Language came from storage or from the "EN" default.
+        // suffix from the resolved Language, also when it came from storage or the "EN" default.
         Body = $"""
 
         1. Export/Import (Data Management):
@@ -120,7 +119,7 @@ protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Renderin
 
         Note
         A detailed description of the application can be found in our linked user manual
-        https://docs.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+        https://docs.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 
         """;
         break;
@@ -147,7 +146,7 @@ protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Renderin
 
         Hinweis
         Eine detaillierte Beschreibung der Anwendung finden Sie in unserem verlinkten Benutzerhandbuch
-        https://docs.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+        https://docs.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 
         """;
         break;
@@ -171,7 +170,7 @@ protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Renderin
 
         Note
         Une description détaillée de l'application se trouve dans notre manuel utilisateur lié
-        https://docs.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+        https://docs.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 
         """;
         break;
@@ -195,7 +194,7 @@ protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Renderin
 
         Nota
         Una descrizione dettagliata dell'applicazione si trova nel nostro manuale utente collegato
-        https://docs.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+        https://docs.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 
         """;
         break;
@@ -219,7 +218,7 @@ protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Renderin
 
         ملاحظة
         وصف مفصل للتطبيق موجود في دليل المستخدم المرتبط لدينا
-        https://docs.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+        https://docs.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 
         """;
         break;
@@ -243,7 +242,7 @@ protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Renderin
 
         注意
         应用的详细描述可在我们链接的用户手册中找到
-        https://docs.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+        https://docs.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 
         """;
         break;
@@ -267,7 +266,7 @@ protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Renderin
 
         नोट
         एप्लिकेशन का विस्तृत विवरण हमारे लिंक किए गए यूज़र मैनुअल में मिल सकता है
-        https://docs.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+        https://docs.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 
         """;
         break;
@@ -291,7 +290,7 @@ protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Renderin
 
         Nota
         Una descripción detallada de la aplicación se encuentra en nuestro manual de usuario vinculado
-        https://docs.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+        https://docs.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 
         """;
         break;
@@ -315,7 +314,7 @@ protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Renderin
 
         Catatan
         Deskripsi rinci aplikasi dapat ditemukan di manual pengguna yang tertaut kami
-        https://docs.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+        https://docs.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 
         """;
         break;
@@ -339,7 +338,7 @@ protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Renderin
 
         Nota
         Uma descrição detalhada do aplicativo está disponível em nosso manual do usuário vinculado
-        https://docs.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+        https://docs.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 
         """;
         break;
@@ -365,7 +364,7 @@ protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Renderin
 
         Napomena
         Detaljan opis aplikacije nalazi se u našem povezanom korisničkom priručniku
-        https://docs.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+        https://docs.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 
         """;
         break;
@@ -389,7 +388,7 @@ protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Renderin
 
         Напомена
         Детаљан опис апликације налази се у нашем повезаном корисничком приручнику
-        https://docs.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+        https://docs.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 
         """;
         break;

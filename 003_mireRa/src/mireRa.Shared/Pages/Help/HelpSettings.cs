@@ -171,7 +171,7 @@ public class HelpSettings : ComponentBase
 
 Note
 A detailed description of the application can be found in our linked user manual
-https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+https://vendor.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 ";
                 break;
 
@@ -214,7 +214,7 @@ https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.
 
 Hinweis
 Eine detaillierte Beschreibung der Anwendung finden Sie in unserem verlinkten Benutzerhandbuch
-https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+https://vendor.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 ";
                 break;
 
@@ -254,7 +254,7 @@ https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.
 
 Note
 Une description détaillée de l'application se trouve dans notre manuel utilisateur lié
-https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+https://vendor.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 ";
                 break;
 
@@ -294,7 +294,7 @@ https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.
 
 Nota
 Una descrizione dettagliata dell'applicazione si trova nel nostro manuale utente collegato
-https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+https://vendor.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 ";
                 break;
 
@@ -336,7 +336,7 @@ https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.
 
 ملاحظة
 وصف مفصل للتطبيق موجود في دليل المستخدم المرتبط لدينا
-https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+https://vendor.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 ";
                 break;
 
@@ -376,7 +376,7 @@ https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.
 
 注意
 应用的详细描述可在我们链接的用户手册中找到
-https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+https://vendor.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 ";
                 break;
 
@@ -416,7 +416,7 @@ https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.
 
 नोट
 एप्लिकेशन का विस्तृत विवरण हमारे लिंक किए गए यूज़र मैनुअल में मिल सकता है
-https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+https://vendor.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 ";
                 break;
             case "ES":
@@ -455,7 +455,7 @@ https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.
 
 Nota
 Una descripción detallada de la aplicación se encuentra en nuestro manual de usuario vinculado
-https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+https://vendor.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 ";
                 break;
 
@@ -495,7 +495,7 @@ https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.
 
 Catatan
 Deskripsi rinci aplikasi dapat ditemukan di manual pengguna yang tertaut kami
-https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+https://vendor.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 ";
                 break;
 
@@ -535,7 +535,7 @@ https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.
 
 Nota
 Uma descrição detalhada do aplicativo está disponível em nosso manual do usuário vinculado
-https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+https://vendor.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 ";
                 break;
 
@@ -577,7 +577,7 @@ https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.
 
 Napomena
 Detaljan opis aplikacije nalazi se u našem povezanom korisničkom priručniku
-https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+https://vendor.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 ";
                 break;
 
@@ -618,7 +618,7 @@ https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.
 
 Напомена
 Детаљан опис апликације налази се у нашем повезаном корисничком приручнику
-https://vendor.example/_doc/mirera/mireRaUserGuide_{_appState.SelectedLanguage}.pdf
+https://vendor.example/_doc/mirera/mireRaUserGuide_{Language}.pdf
 ";
                 break;
 

@@ -144,7 +144,7 @@ _content/mireRa.Shared/img/video_SharingTodo.gif
 
 Note
 A detailed description of the application can be found in our linked user manual
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                     break;
                 case "DE":
                     Body = @"
@@ -174,7 +174,7 @@ _content/mireRa.Shared/img/video_SharingTodo.gif
 
 Hinweis
 Eine detaillierte Beschreibung der Anwendung finden Sie in unserem verlinkten Benutzerhandbuch
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                     break;
                 case "FR":
                     Body = @"
@@ -204,7 +204,7 @@ _content/mireRa.Shared/img/video_SharingTodo.gif
 
 Note
 Une description détaillée de l'application se trouve dans notre manuel utilisateur lié
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                     break;
                 case "IT":
                     Body = @"
@@ -234,7 +234,7 @@ _content/mireRa.Shared/img/video_SharingTodo.gif
 
 Nota
 Una descrizione dettagliata dell'applicazione si trova nel nostro manuale utente collegato
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                     break;
                 case "AR":
                     Body = @"
@@ -264,7 +264,7 @@ _content/mireRa.Shared/img/video_SharingTodo.gif
 
 ملاحظة
 وصف مفصل للتطبيق موجود في دليل المستخدم المرتبط لدينا
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                     break;
                 case "ZH":
                     Body = @"
@@ -294,7 +294,7 @@ _content/mireRa.Shared/img/video_SharingTodo.gif
 
 注意
 应用的详细描述可在我们链接的用户手册中找到
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                     break;
                 case "HI":
                     Body = @"
@@ -324,7 +324,7 @@ _content/mireRa.Shared/img/video_SharingTodo.gif
 
 नोट
 एप्लिकेशन का विस्तृत विवरण हमारे लिंक किए गए यूज़र मैनुअल में मिल सकता है
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                     break;
                 case "ES":
                     Body = @"
@@ -354,7 +354,7 @@ _content/mireRa.Shared/img/video_SharingTodo.gif
 
 Nota
 Una descripción detallada de la aplicación se encuentra en nuestro manual de usuario vinculado
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                     break;
                 case "ID":
                     Body = @"
@@ -384,7 +384,7 @@ _content/mireRa.Shared/img/video_SharingTodo.gif
 
 Catatan
 Deskripsi rinci aplikasi dapat ditemukan di manual pengguna yang tertaut kami
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                     break;
                 case "PT":
                     Body = @"
@@ -414,7 +414,7 @@ _content/mireRa.Shared/img/video_SharingTodo.gif
 
 Nota
 Uma descrição detalhada do aplicativo está disponível em nosso manual do usuário vinculado
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                     break;
                 case "SRL":
                     // SRL holds the Serbian text in Latin script; the SRC case below holds the
@@ -446,7 +446,7 @@ _content/mireRa.Shared/img/video_SharingTodo.gif
 
 Napomena
 Detaljan opis aplikacije nalazi se u našem povezanom korisničkom priručniku
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                     break;
                 case "SRC":
                     Body = @"
@@ -476,7 +476,7 @@ _content/mireRa.Shared/img/video_SharingTodo.gif
 
 Напомена
 Детаљан опис апликације налази се у нашем повезаном корисничком приручнику
-https://docs.example/_doc/mirera/mireRaUserGuide_" + _appState.SelectedLanguage + ".pdf\r\n";
+https://docs.example/_doc/mirera/mireRaUserGuide_" + Language + ".pdf\r\n";
                     break;
             }    
         }

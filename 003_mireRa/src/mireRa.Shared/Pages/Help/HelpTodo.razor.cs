@@ -99,11 +99,10 @@ public class HelpTodo : ComponentBase
 	    // before the closing quotes is dropped, so the URL stub ends directly in the language
 	    // suffix.
 	    case "EN":
-		// The manual link suffix comes from _appState.SelectedLanguage, not from Language. It
-		// follows the app state even when Language came from storage or the "EN" fallback. For
-		// example, with SelectedLanguage "DE" the body ends in "mireRaUserGuide_DE.pdf" followed
-		// by "\r\n". Inside the literal, line breaks follow the source file's own line endings.
-		// Only this final "\r\n" is fixed in code.
+		// The manual link suffix is the resolved Language, also when it came from storage or the
+		// "EN" fallback. For example, with Language "DE" the body ends in "mireRaUserGuide_DE.pdf"
+		// followed by "\r\n". Inside the literal, line breaks follow the source file's own line
+		// endings. Only this final "\r\n" is fixed in code.
 		Body = """
 
 1. Creating a New To-Do Entry:
@@ -138,7 +137,7 @@ Note
 A detailed description of the application can be found in our linked user manual
 https://manuals.example/_doc/mirera/mireRaUserGuide_
 """
-		    + _appState.SelectedLanguage
+		    + Language
 		    + ".pdf\r\n";
 		break;
 
@@ -177,7 +176,7 @@ Hinweis
 Eine detaillierte Beschreibung der Anwendung finden Sie in unserem verlinkten Benutzerhandbuch
 https://manuals.example/_doc/mirera/mireRaUserGuide_
 """
-		    + _appState.SelectedLanguage
+		    + Language
 		    + ".pdf\r\n";
 		break;
 
@@ -218,7 +217,7 @@ Note
 Une description détaillée de l'application se trouve dans notre manuel utilisateur lié
 https://manuals.example/_doc/mirera/mireRaUserGuide_
 """
-		    + _appState.SelectedLanguage
+		    + Language
 		    + ".pdf\r\n";
 		break;
 
@@ -257,7 +256,7 @@ Nota
 Una descrizione dettagliata dell'applicazione si trova nel nostro manuale utente collegato
 https://manuals.example/_doc/mirera/mireRaUserGuide_
 """
-		    + _appState.SelectedLanguage
+		    + Language
 		    + ".pdf\r\n";
 		break;
 
@@ -296,7 +295,7 @@ _content/mireRa.Shared/img/video_EditDeleteTodo.gif
 وصف مفصل للتطبيق موجود في دليل المستخدم المرتبط لدينا
 https://manuals.example/_doc/mirera/mireRaUserGuide_
 """
-		    + _appState.SelectedLanguage
+		    + Language
 		    + ".pdf\r\n";
 		break;
 
@@ -337,7 +336,7 @@ _content/mireRa.Shared/img/video_EditDeleteTodo.gif
 应用的详细描述可在我们链接的用户手册中找到
 https://manuals.example/_doc/mirera/mireRaUserGuide_
 """
-		    + _appState.SelectedLanguage
+		    + Language
 		    + ".pdf\r\n";
 		break;
 
@@ -376,7 +375,7 @@ _content/mireRa.Shared/img/video_EditDeleteTodo.gif
 एप्लिकेशन का विस्तृत विवरण हमारे लिंक किए गए यूज़र मैनुअल में मिल सकता है
 https://manuals.example/_doc/mirera/mireRaUserGuide_
 """
-		    + _appState.SelectedLanguage
+		    + Language
 		    + ".pdf\r\n";
 		break;
 
@@ -415,7 +414,7 @@ Nota
 Una descripción detallada de la aplicación se encuentra en nuestro manual de usuario vinculado
 https://manuals.example/_doc/mirera/mireRaUserGuide_
 """
-		    + _appState.SelectedLanguage
+		    + Language
 		    + ".pdf\r\n";
 		break;
 
@@ -455,7 +454,7 @@ Catatan
 Deskripsi rinci aplikasi dapat ditemukan di manual pengguna yang tertaut kami
 https://manuals.example/_doc/mirera/mireRaUserGuide_
 """
-		    + _appState.SelectedLanguage
+		    + Language
 		    + ".pdf\r\n";
 		break;
 
@@ -494,7 +493,7 @@ Nota
 Uma descrição detalhada do aplicativo está disponível em nosso manual do usuário vinculado
 https://manuals.example/_doc/mirera/mireRaUserGuide_
 """
-		    + _appState.SelectedLanguage
+		    + Language
 		    + ".pdf\r\n";
 		break;
 
@@ -534,7 +533,7 @@ Napomena
 Detaljan opis aplikacije nalazi se u našem povezanom korisničkom priručniku
 https://manuals.example/_doc/mirera/mireRaUserGuide_
 """
-		    + _appState.SelectedLanguage
+		    + Language
 		    + ".pdf\r\n";
 		break;
 
@@ -575,7 +574,7 @@ _content/mireRa.Shared/img/video_EditDeleteTodo.gif
 Детаљан опис апликације налази се у нашем повезаном корисничком приручнику
 https://manuals.example/_doc/mirera/mireRaUserGuide_
 """
-		    + _appState.SelectedLanguage
+		    + Language
 		    + ".pdf\r\n";
 		break;
 	}
