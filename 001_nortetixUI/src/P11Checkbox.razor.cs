@@ -75,10 +75,10 @@ public partial class P11Checkbox<TValue> : ComponentBase
     {
         if (AdditionalAttributes != null)
         {
-            // The outer container gets everything except "class"; container styling comes only
-            // from CssClass.
+            // The outer container gets only the caller's "id", which the input leaves to it, so
+            // no attribute is doubled; container styling comes only from CssClass.
             AdditionalAttributesExceptClass = AdditionalAttributes
-                .Where(attr => !string.Equals(attr.Key, "class", StringComparison.OrdinalIgnoreCase))
+                .Where(attr => string.Equals(attr.Key, "id", StringComparison.OrdinalIgnoreCase))
                 .ToDictionary(attr => attr.Key, attr => attr.Value);
 
             // Attributes the component sets itself are left out, so a caller cannot override the

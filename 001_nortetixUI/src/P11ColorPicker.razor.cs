@@ -131,6 +131,12 @@ public partial class P11ColorPicker : ComponentBase
             {
                 var key = attr.Key;
                 var val = attr.Value;
+                // Only the caller's id goes on the container, since the input keeps its own id;
+                // every other attribute goes on the input alone, so none is doubled.
+                if (string.Equals(key, "id", StringComparison.OrdinalIgnoreCase))
+                {
+                    AdditionalAttributesExceptClass[key] = val;
+                }
                 // Pass through any other attributes for the input element, excluding ones we handle specifically
                 if (!string.Equals(key, "class", StringComparison.OrdinalIgnoreCase) &&
                     !string.Equals(key, "id", StringComparison.OrdinalIgnoreCase) &&
@@ -138,7 +144,6 @@ public partial class P11ColorPicker : ComponentBase
                     !string.Equals(key, "value", StringComparison.OrdinalIgnoreCase) &&
                     !string.Equals(key, "type", StringComparison.OrdinalIgnoreCase))
                 {
-                    AdditionalAttributesExceptClass[key] = val;
                     InputAttributes[key] = val;
                 }
             }

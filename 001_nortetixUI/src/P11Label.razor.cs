@@ -424,9 +424,10 @@ namespace nortetix.UI
         /// <param name="e">The keyboard event arguments.</param>
         protected async Task HandleKeyDown(KeyboardEventArgs e)
         {
-            // Enter and Space mirror native button activation. The callback gets an empty
-            // MouseEventArgs because no pointer data exists for keyboard input.
-            if (IsClickable)
+            // Enter and Space mirror native button activation, and like a click they do nothing
+            // while Disabled. The callback gets an empty MouseEventArgs because no pointer data
+            // exists for keyboard input.
+            if (IsClickable && !Disabled)
             {
                 if (e.Key == "Enter" || e.Key == " ")
                 {

@@ -66,20 +66,26 @@ namespace nortetix.UI
         public Dictionary<string, object>? AdditionalAttributes { get; set; }
 
         /// <summary>
-        /// Initializes the component and ensures Sources are correctly processed.
+        /// The sources the player renders: Sources, or the single Src when Sources is empty.
         /// </summary>
-        protected override Task OnInitializedAsync()
+        private List<MediaSource> _sources = new List<MediaSource>();
+
+        /// <summary>
+        /// Ensures Sources are correctly processed whenever the parameters are set.
+        /// </summary>
+        protected override Task OnParametersSetAsync()
         {
             // Src is only used when no Sources were supplied; if both are given, Sources wins and
-            // Src is ignored. This runs once at initialization, so a later change to Src is not
-            // picked up.
+            // Src is ignored. This runs on every parameter set and leaves the Sources parameter
+            // as passed, so a later change to Src, or an empty Sources passed again, is picked up.
+            _sources = Sources;
             if (!string.IsNullOrWhiteSpace(Src))
             {
                 // If Sources collection is empty or null, initialize it with the single Src.
                 // This ensures backward compatibility and simple usage via Src.
                 if (Sources == null || Sources.Count == 0)
                 {
-                    Sources = new List<MediaSource>
+                    _sources = new List<MediaSource>
                     {
                         new MediaSource { Src = Src, Type = GetDefaultMimeType(MediaType, Src) }
                     };
@@ -129,6 +135,9 @@ namespace nortetix.UI
             if (MediaType == MediaType.Video)
             {
                 builder.OpenElement(2, "video");
+                // Keyed by its sources, so new sources give a new element that loads them; the
+                // browser ignores a changed <source> in a media element that has already loaded.
+                builder.SetKey(string.Join(" ", _sources.Select(s => s.Src)));
                 builder.AddAttribute(3, "controls");
                 // Blazor renders a boolean attribute only when its value is true, so false leaves
                 // autoplay, loop and muted absent.
@@ -141,7 +150,7 @@ namespace nortetix.UI
                 // Caller attributes come after the built-in ones, so a caller value with the same
                 // name replaces the component's setting.
                 builder.AddMultipleAttributes(8, AdditionalAttributes);
-                foreach (var source in Sources)
+                foreach (var source in _sources)
                 {
                     builder.OpenElement(9, "source");
                     builder.AddAttribute(10, "src", source.Src);
@@ -156,13 +165,14 @@ namespace nortetix.UI
             else if (MediaType == MediaType.Audio)
             {
                 builder.OpenElement(13, "audio");
+                builder.SetKey(string.Join(" ", _sources.Select(s => s.Src)));
                 builder.AddAttribute(14, "controls");
                 builder.AddAttribute(15, "autoplay", Autoplay);
                 builder.AddAttribute(16, "loop", Loop);
                 builder.AddAttribute(17, "muted", Muted);
                 builder.AddAttribute(18, "preload", Preload.ToString().ToLower());
                 builder.AddMultipleAttributes(19, AdditionalAttributes);
-                foreach (var source in Sources)
+                foreach (var source in _sources)
                 {
                     builder.OpenElement(20, "source");
                     builder.AddAttribute(21, "src", source.Src);

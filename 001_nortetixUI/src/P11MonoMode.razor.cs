@@ -329,12 +329,15 @@ public class P11MonoMode : ComponentBase
         // page CSS again.
         if (HasChanges())
         {
-            // Turning the switch off through a parameter changes the tracked state but applies
-            // nothing here. The default theme is applied only from OnSwitchChanged, when the user
-            // clicks the switch.
+            // Turning the switch off through a parameter applies the default theme, as a click
+            // on the switch does in OnSwitchChanged.
             if (ValueSwitch)
             {
                 ApplyMonoMode();
+            }
+            else if (_lastValueSwitch)
+            {
+                ApplyDefaultTheme();
             }
 
             // Update state tracking

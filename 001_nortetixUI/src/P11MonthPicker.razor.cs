@@ -168,9 +168,10 @@ public class P11MonthPicker : ComponentBase
                 var key = kvp.Key;
                 var value = kvp.Value;
 
-                // The class attribute is left off the container because it is merged into the
-                // input classes instead.
-                if (!string.Equals(key, "class", StringComparison.OrdinalIgnoreCase))
+                // Only the caller's id goes on the container, since the input keeps its own id;
+                // every other attribute goes on the input alone, so none is doubled, and the
+                // class is merged into the input classes.
+                if (string.Equals(key, "id", StringComparison.OrdinalIgnoreCase))
                 {
                     AdditionalAttributesExceptClass[key] = value;
                 }

@@ -148,9 +148,10 @@ namespace nortetix.UI
         {
             if (AdditionalAttributes != null)
             {
-                // Container attributes - everything except class
+                // Container attributes - only the caller's id, which the textarea leaves to it;
+                // every other attribute goes on the textarea alone, so none is doubled
                 AdditionalAttributesExceptClass = AdditionalAttributes
-                    .Where(attr => !attr.Key.Equals("class", StringComparison.OrdinalIgnoreCase))
+                    .Where(attr => attr.Key.Equals("id", StringComparison.OrdinalIgnoreCase))
                     .ToDictionary(attr => attr.Key, attr => attr.Value);
 
                 // Input element attributes - specific HTML attributes for the textarea itself

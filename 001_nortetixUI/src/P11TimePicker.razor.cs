@@ -148,9 +148,9 @@ namespace nortetix.UI
         }
 
         /// <summary>
-        /// Splits unmatched attributes into two sets: everything but "class" goes on the outer div,
-        /// and a smaller set goes on the input. The class value is merged into the input's own
-        /// classes instead of replacing them.
+        /// Splits unmatched attributes into two sets: the caller's "id" goes on the outer div, and
+        /// every other one but those the component sets itself goes on the input. The class value
+        /// is merged into the input's own classes instead of replacing them.
         /// </summary>
         private void ExtractAdditionalAttributes()
         {
@@ -164,7 +164,9 @@ namespace nortetix.UI
                     var key = attribute.Key;
                     var value = attribute.Value;
 
-                    if (!key.Equals("class", StringComparison.OrdinalIgnoreCase))
+                    // Only the caller's id goes on the outer div, since the input keeps its own
+                    // id; every other attribute goes on the input alone, so none is doubled.
+                    if (key.Equals("id", StringComparison.OrdinalIgnoreCase))
                     {
                         AdditionalAttributesExceptClass[key] = value;
                     }

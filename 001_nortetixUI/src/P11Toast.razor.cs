@@ -115,13 +115,13 @@ namespace nortetix.UI
                 {
                     try
                     {
-                        // Autohide only for dismissible toasts with a non-zero duration. A
-                        // duration of 0 means no autohide; the 60000 ms delay is then only a value
-                        // passed to Bootstrap.
+                        // Autohide for every toast with a non-zero duration, with a close button
+                        // or without. A duration of 0 means no autohide; the 60000 ms delay is then
+                        // only a value passed to Bootstrap.
                         var options = new
                         {
                             animation = false,
-                            autohide = toast.DurationMs != 0 && toast.IsDismissible,
+                            autohide = toast.DurationMs != 0,
                             delay = toast.DurationMs == 0 ? 60000 : toast.DurationMs
                         };
                         await UiUtilities.InitializeToastAsync(JSRuntime, toast.ElementRef, _dotNetRef!, toast.Id.ToString(), options);

@@ -64,6 +64,20 @@ public class NortetixUIComponentTests : AppTestContext
         Assert.Contains("neither a 'Text' nor an 'AriaLabel'", cut.Find(".alert-danger").TextContent);
     }
 
+    [Fact]
+    public void Clickable_label_answers_Enter_unless_disabled()
+    {
+        var clicks = 0;
+        var cut = Render<P11Label>(ps => ps.Add(p => p.Text, "Milk").Add(p => p.OnClick, () => clicks++));
+        cut.Find("[role=button]").KeyDown(new KeyboardEventArgs { Key = "Enter" });
+        Assert.Equal(1, clicks);
+
+        cut.Render(ps => ps.Add(p => p.Disabled, true));
+        cut.Find("[role=button]").KeyDown(new KeyboardEventArgs { Key = "Enter" });
+        cut.Find("[role=button]").KeyDown(new KeyboardEventArgs { Key = " " });
+        Assert.Equal(1, clicks);
+    }
+
     // --- Radio groups ------------------------------------------------------------------------------
 
     [Fact]
@@ -202,6 +216,14 @@ public class NortetixUIComponentTests : AppTestContext
         Assert.Null(when);
     }
 
+    [Fact]
+    public void Textarea_puts_a_caller_attribute_on_the_textarea_alone()
+    {
+        var cut = Render<P11Textarea<string>>(ps => ps.AddUnmatched("name", "import").Add(p => p.Rows, 6));
+
+        Assert.Equal("TEXTAREA", Assert.Single(cut.FindAll("[name=import]")).TagName);
+    }
+
     // --- Dropdown, accessibility font controls -----------------------------------------------------
 
     [Fact]
@@ -260,6 +282,20 @@ public class NortetixUIComponentTests : AppTestContext
 
         family().Change("monospace");
         Assert.Contains("--bs-body-font-family: monospace;", ThemeCss);
+    }
+
+    [Fact]
+    public void MonoMode_switched_off_by_its_parent_brings_back_the_default_theme()
+    {
+        var theme = Services.GetRequiredService<IThemeService>();
+        var cut = Render<P11MonoMode>(ps => ps
+            .Add(p => p.CssCustomerDefault, "default-css").Add(p => p.CssCustomerMono, "mono-css")
+            .Add(p => p.ValuePrimary, "#ffffff").Add(p => p.ValueSecondary, "#000000")
+            .Add(p => p.ValueSwitch, true));
+        Assert.Equal("mono-css", theme.GetCurrentThemeCss());
+
+        cut.Render(ps => ps.Add(p => p.ValueSwitch, false));
+        Assert.Equal("default-css", theme.GetCurrentThemeCss());
     }
 
     // --- Layout ------------------------------------------------------------------------------------

@@ -1,4 +1,6 @@
+using System.Linq.Expressions;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Forms;
 using nortetix.UI;
 using nortetix.UI.Models;
 
@@ -18,6 +20,22 @@ public class NortetixUIOtherComponentTests : AppTestContext
         Assert.Equal("#000000", cut.Find("input[type=color]").GetAttribute("value"));
         cut.Find("input[type=color]").Input("#12ab34");
         Assert.Equal("#12ab34", value);
+    }
+
+    [Fact]
+    public void ColorPicker_shows_the_validation_message_of_its_field()
+    {
+        var colour = "#ffffff";
+        Expression<Func<string>> field = () => colour;
+        var form = new EditContext(new object());
+        new ValidationMessageStore(form).Add(FieldIdentifier.Create(field), "Pick a darker colour");
+
+        var cut = Render<P11ColorPicker>(ps => ps.AddCascadingValue(form).Add(p => p.Value, colour).Add(p => p.ValidationFor, field));
+
+        // Bootstrap shows .invalid-feedback only as a sibling of the .is-invalid input, which this one is not.
+        Assert.Contains("is-invalid", cut.Find("input").ClassList);
+        Assert.Equal("Pick a darker colour", cut.Find(".invalid-feedback").TextContent);
+        Assert.Contains("d-block", cut.Find(".invalid-feedback").ClassList);
     }
 
     [Fact]
@@ -53,6 +71,17 @@ public class NortetixUIOtherComponentTests : AppTestContext
         var video = cut.Find("video");
         Assert.True(video.HasAttribute("loop"));
         Assert.Equal(new[] { "clip.webm|video/webm", "clip.mp4|video/mp4" }, video.QuerySelectorAll("source").Select(s => s.GetAttribute("src") + "|" + s.GetAttribute("type")));
+    }
+
+    [Fact]
+    public void MediaPlayer_plays_its_Src_and_follows_a_new_one()
+    {
+        var cut = Render<P11MediaPlayerNative>(ps => ps.Add(p => p.MediaType, MediaType.Audio).Add(p => p.Src, "song.mp3"));
+        var sources = () => cut.FindAll("audio source").Select(s => s.GetAttribute("src") + "|" + s.GetAttribute("type"));
+        Assert.Equal(new[] { "song.mp3|audio/mpeg" }, sources());
+
+        cut.Render(ps => ps.Add(p => p.Src, "song.ogg?v=2").Add(p => p.Sources, new List<MediaSource>()));
+        Assert.Equal(new[] { "song.ogg?v=2|audio/ogg" }, sources());
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Text.Json;
 using Microsoft.Extensions.DependencyInjection;
 using nortetix.UI;
 using nortetix.UI.Services;
@@ -9,7 +10,7 @@ public class NortetixUITests : AppTestContext
     private record Row(string Name, int Count);
 
     [Fact]
-    public async Task Toast_raised_through_the_service_is_shown()
+    public async Task Toast_raised_through_the_service_is_shown_and_hides_after_its_duration()
     {
         var cut = Render<P11Toast>();
 
@@ -20,6 +21,11 @@ public class NortetixUITests : AppTestContext
             Assert.Contains("Saved!", cut.Find(".toast").TextContent);
             Assert.Contains("text-bg-success", cut.Find(".toast").ClassName);
         });
+
+        // One without a close button hides after its duration too.
+        await Services.GetRequiredService<IToastService>().ShowInfoAsync("Syncing", durationMs: 3000, isDismissible: false);
+        cut.WaitForAssertion(() => Assert.Equal(2, Browser.CallsTo("nortetixUI.initializeToast").Count()));
+        Assert.Equal("{\"animation\":false,\"autohide\":true,\"delay\":3000}", JsonSerializer.Serialize(Browser.CallsTo("nortetixUI.initializeToast").Last()[3]));
     }
 
     [Fact]

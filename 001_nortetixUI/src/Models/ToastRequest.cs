@@ -28,7 +28,7 @@ namespace nortetix.UI.Models
         public int DurationMs { get; set; }
 
         /// <summary>
-        /// Shows a close button; P11Toast also hides the toast automatically only when this is set.
+        /// Shows a close button.
         /// </summary>
         public bool IsDismissible { get; set; }
 
