@@ -263,7 +263,7 @@ public partial class P11ColorPicker : ComponentBase
         __builder.AddAttribute(16, "disabled", Disabled);
         __builder.AddAttribute(17, "aria-label", AriaLabel);
         // The description id is referenced when there is a Description or when validation messages
-        // are present.
+        // are present; without a Description the validation message carries that id.
         __builder.AddAttribute(18, "aria-describedby", string.IsNullOrWhiteSpace(Description) && !HasValidationErrors ? null : _elementId + "-help");
         __builder.CloseElement();
 
@@ -290,6 +290,7 @@ public partial class P11ColorPicker : ComponentBase
         {
             __builder.OpenElement(26, "div");
             __builder.AddAttribute(27, "class", "invalid-feedback d-block");
+            __builder.AddAttribute(38, "id", string.IsNullOrWhiteSpace(Description) ? _elementId + "-help" : null);
             // The message comes from the expression in ValidationFor, so it must point at the same
             // field used to build _fieldIdentifier.
             __builder.OpenComponent<ValidationMessage<string>>(28);

@@ -310,7 +310,7 @@ public class P11MonthPicker : ComponentBase
         builder.AddMultipleAttributes(17, InputAttributes);
         builder.AddAttribute(18, "disabled", Disabled);
         // aria-describedby is only set when there is help text or there are validation errors. It
-        // points to the help element's id, which exists only when Description is set.
+        // points to the "-help" id, which the help text has, or without it the validation message.
         builder.AddAttribute(19, "aria-describedby", string.IsNullOrWhiteSpace(Description) && !HasValidationErrors ? null : _elementId + "-help");
         builder.CloseElement();
 
@@ -344,6 +344,7 @@ public class P11MonthPicker : ComponentBase
         {
             builder.OpenElement(28, "div");
             builder.AddAttribute(29, "class", "invalid-feedback d-block");
+            builder.AddAttribute(40, "id", string.IsNullOrWhiteSpace(Description) ? _elementId + "-help" : null);
             builder.OpenComponent<ValidationMessage<DateTime?>>(30);
             builder.AddComponentParameter(31, "For", ValidationFor);
             builder.CloseComponent();

@@ -272,6 +272,7 @@ namespace nortetix.UI
             if (_jsInitializedForCurrentSession)
             {
                 await UiUtilities.ReleasePageSwipeAsync(this.JSRuntime, _id.ToString());
+                _jsInitializedForCurrentSession = false;
             }
 
             // 2. SCHRITT: Optionen prüfen 

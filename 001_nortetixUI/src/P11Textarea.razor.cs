@@ -278,8 +278,8 @@ namespace nortetix.UI
             builder.AddAttribute(15, "onfocus", EventCallback.Factory.Create<FocusEventArgs>(this, OnFocusInternal));
             builder.AddAttribute(16, "onblur", EventCallback.Factory.Create<FocusEventArgs>(this, OnBlurInternal));
             builder.AddAttribute(17, "disabled", Disabled);
-            // The reference is set whenever validation errors exist, even though the "-help"
-            // element is only rendered when Description is set.
+            // The reference is set whenever validation errors exist; without a Description the
+            // validation message carries the "-help" id.
             builder.AddAttribute(18, "aria-describedby", string.IsNullOrWhiteSpace(Description) && !HasValidationErrors ? null : _elementId + "-help");
             builder.AddAttribute(19, "value", BindConverter.FormatValue(CurrentValue));
             // Binding on oninput updates the value on each keystroke; SetUpdatesAttributeName
@@ -301,6 +301,7 @@ namespace nortetix.UI
             {
                 builder.OpenElement(25, "div");
                 builder.AddAttribute(26, "class", "invalid-feedback");
+                builder.AddAttribute(37, "id", string.IsNullOrWhiteSpace(Description) ? _elementId + "-help" : null);
                 builder.OpenComponent<ValidationMessage<TValue>>(27);
                 builder.AddAttribute(28, "For", ValidationFor);
                 builder.CloseComponent();

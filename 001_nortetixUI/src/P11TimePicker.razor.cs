@@ -359,7 +359,7 @@ namespace nortetix.UI
             __builder.AddMultipleAttributes(18, InputAttributes);
             __builder.AddAttribute(19, "disabled", Disabled);
             // Only points at the help id when there is a description or an error to describe; with
-            // an error but no description the referenced element does not exist.
+            // an error but no description the validation message carries the help id.
             __builder.AddAttribute(20, "aria-describedby", string.IsNullOrWhiteSpace(Description) && !HasValidationErrors ? null : _elementId + "-help");
             __builder.CloseElement(); // input
 
@@ -394,6 +394,7 @@ namespace nortetix.UI
             {
                 __builder.OpenElement(29, "div");
                 __builder.AddAttribute(30, "class", "invalid-feedback d-block");
+                __builder.AddAttribute(41, "id", string.IsNullOrWhiteSpace(Description) ? _elementId + "-help" : null);
                 __builder.OpenComponent<ValidationMessage<TimeSpan?>>(31);
                 __builder.AddComponentParameter(32, "For", ValidationFor);
                 __builder.CloseComponent();

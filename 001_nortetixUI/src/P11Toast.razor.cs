@@ -130,7 +130,10 @@ namespace nortetix.UI
                     }
                     catch (Exception ex)
                     {
-                        _ = ex;
+                        Console.Error.WriteLine($"[P11Toast] Error showing toast: {ex.Message}");
+                        // A toast that JS set up before the failure is disposed by its id; the
+                        // failure may be in JS itself, so a failing dispose is let go.
+                        try { await UiUtilities.DisposeToastAsync(JSRuntime, toast.ElementRef, toast.Id.ToString()); } catch (JSException) { }
                         _activeToasts.Remove(toast);
                         _pendingJsInitToasts.Remove(toast);
                         await InvokeAsync(StateHasChanged);
