@@ -152,6 +152,11 @@ namespace nortetix.UI
         /// </summary>
         private bool _jsInitializedForCurrentSession;
 
+        /// <summary>
+        /// Reference to the .NET object for the swipe-back callback from JS.
+        /// </summary>
+        private DotNetObjectReference<P11PageNative>? _dotNetRef;
+
         #endregion
 
         #region Protected Properties
@@ -243,13 +248,12 @@ namespace nortetix.UI
                 EventStateService.RegisterLayer(_id, UiLayerType.P11PageNative);
 
                 // WICHTIG: Referenz erstellen und an JS übergeben
-                var dotNetRef = DotNetObjectReference.Create(this);
+                var dotNetRef = _dotNetRef ??= DotNetObjectReference.Create(this);
 
                 // Explicitly transfer stable ID
                 await UiUtilities.InitPageSwipeAsync(this.JSRuntime, _ref, _id.ToString(), dotNetRef);
 
-                // A new DotNetObjectReference is made on each init and is never disposed in this
-                // class.
+                // A second init hands JS the same DotNetObjectReference; DisposeAsync disposes it.
                 await EventStateService.LogDebugAsync("PageNative", "InitPageSwipeAsync");
             }
             catch (Exception ex)
@@ -401,6 +405,8 @@ namespace nortetix.UI
             {
                 // Already cleared above; this repeat keeps the flag false on every exit path.
                 _jsInitializedForCurrentSession = false;
+                _dotNetRef?.Dispose();
+                _dotNetRef = null;
             }
         }
 
