@@ -454,7 +454,7 @@ public class NortetixUIComponentTests : AppTestContext
     // --- Callers -----------------------------------------------------------------------------------
 
     /// <summary>
-    /// The callers in 002_pE and 003_mireRa build the components by hand (AddComponentParameter with
+    /// The callers in pE and mireRa build the components by hand (AddComponentParameter with
     /// the parameter's name as a string), which the compiler does not check; a wrong name only
     /// throws when the page renders.
     /// </summary>
@@ -463,7 +463,7 @@ public class NortetixUIComponentTests : AppTestContext
     {
         var root = new DirectoryInfo(FakeServer.Root);
         var token = new Regex(@"OpenComponent<(?<component>\w+)|OpenElement\(|Close(Component|Element)\(|(AddAttribute|AddComponentParameter)\(\d+,\s*""(?<name>[^""]+)""");
-        var files = new[] { "002_pE/src", "003_mireRa/src" }
+        var files = new[] { "src/pE", "src/mireRa.Shared", "src/mireRa.Web" }
             .SelectMany(dir => Directory.EnumerateFiles(Path.Combine(root.FullName, dir), "*.cs", SearchOption.AllDirectories))
             .Where(file => !file.Split(Path.DirectorySeparatorChar).Any(part => part is "obj" or "bin"));
 
