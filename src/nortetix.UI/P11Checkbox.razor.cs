@@ -54,7 +54,7 @@ public partial class P11Checkbox<TValue> : ComponentBase
     protected string CalculatedLabelCssClass { get; set; } = string.Empty;
     protected string CalculatedFormCheckDivClass { get; set; } = string.Empty;
 
-    protected Dictionary<string, object>? AdditionalAttributesExceptClass { get; set; }
+    protected Dictionary<string, object>? ContainerAttributes { get; set; }
     protected Dictionary<string, object>? InputAttributes { get; set; }
 
 
@@ -77,7 +77,7 @@ public partial class P11Checkbox<TValue> : ComponentBase
         {
             // The outer container gets only the caller's "id", which the input leaves to it, so
             // no attribute is doubled; container styling comes only from CssClass.
-            AdditionalAttributesExceptClass = AdditionalAttributes
+            ContainerAttributes = AdditionalAttributes
                 .Where(attr => string.Equals(attr.Key, "id", StringComparison.OrdinalIgnoreCase))
                 .ToDictionary(attr => attr.Key, attr => attr.Value);
 
@@ -94,7 +94,7 @@ public partial class P11Checkbox<TValue> : ComponentBase
         }
         else
         {
-            AdditionalAttributesExceptClass = null;
+            ContainerAttributes = null;
             InputAttributes = null;
         }
     }
@@ -218,7 +218,7 @@ public partial class P11Checkbox<TValue> : ComponentBase
     {
         __builder.OpenElement(0, "div");
         __builder.AddAttribute(1, "class", CalculatedContainerCssClass);
-        __builder.AddMultipleAttributes(2, AdditionalAttributesExceptClass);
+        __builder.AddMultipleAttributes(2, ContainerAttributes);
 
         __builder.OpenElement(3, "div");
         __builder.AddAttribute(4, "class", CalculatedFormCheckDivClass);

@@ -59,7 +59,7 @@ public partial class P11ColorPicker : ComponentBase
     protected string? _configurationErrorMessages;
     protected bool _hasConfigurationError = false;
 
-    protected Dictionary<string, object>? AdditionalAttributesExceptClass;
+    protected Dictionary<string, object>? ContainerAttributes;
     protected Dictionary<string, object>? InputAttributes;
 
 
@@ -122,7 +122,7 @@ public partial class P11ColorPicker : ComponentBase
     {
         // Both dictionaries are rebuilt on every call and are never null, so attributes the caller
         // no longer passes are dropped.
-        AdditionalAttributesExceptClass = new Dictionary<string, object>();
+        ContainerAttributes = new Dictionary<string, object>();
         InputAttributes = new Dictionary<string, object>();
 
         if (AdditionalAttributes != null)
@@ -135,7 +135,7 @@ public partial class P11ColorPicker : ComponentBase
                 // every other attribute goes on the input alone, so none is doubled.
                 if (string.Equals(key, "id", StringComparison.OrdinalIgnoreCase))
                 {
-                    AdditionalAttributesExceptClass[key] = val;
+                    ContainerAttributes[key] = val;
                 }
                 // Pass through any other attributes for the input element, excluding ones we handle specifically
                 if (!string.Equals(key, "class", StringComparison.OrdinalIgnoreCase) &&
@@ -237,7 +237,7 @@ public partial class P11ColorPicker : ComponentBase
         __builder.OpenElement(0, "div");
 
         __builder.AddAttribute(1, "class", CalculatedContainerCssClass);
-        __builder.AddMultipleAttributes(2, AdditionalAttributesExceptClass);
+        __builder.AddMultipleAttributes(2, ContainerAttributes);
 
         if (!string.IsNullOrWhiteSpace(Label))
         {

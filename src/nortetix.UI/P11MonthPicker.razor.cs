@@ -17,7 +17,7 @@ public class P11MonthPicker : ComponentBase
 
     protected string _configurationErrorMessages;
     protected bool _hasConfigurationError;
-    protected Dictionary<string, object> AdditionalAttributesExceptClass;
+    protected Dictionary<string, object> ContainerAttributes;
     protected Dictionary<string, object> InputAttributes;
 
     /// <summary>
@@ -158,7 +158,7 @@ public class P11MonthPicker : ComponentBase
 
     private void ExtractAdditionalAttributes()
     {
-        AdditionalAttributesExceptClass = new Dictionary<string, object>();
+        ContainerAttributes = new Dictionary<string, object>();
         InputAttributes = new Dictionary<string, object>();
 
         if (AdditionalAttributes != null)
@@ -173,7 +173,7 @@ public class P11MonthPicker : ComponentBase
                 // class is merged into the input classes.
                 if (string.Equals(key, "id", StringComparison.OrdinalIgnoreCase))
                 {
-                    AdditionalAttributesExceptClass[key] = value;
+                    ContainerAttributes[key] = value;
                 }
 
                 // Filter attributes that should not be applied to the input element
@@ -281,7 +281,7 @@ public class P11MonthPicker : ComponentBase
     {
         builder.OpenElement(0, "div");
         builder.AddAttribute(1, "class", CalculatedContainerCssClass);
-        builder.AddMultipleAttributes(2, AdditionalAttributesExceptClass);
+        builder.AddMultipleAttributes(2, ContainerAttributes);
 
         if (!string.IsNullOrWhiteSpace(Label))
         {

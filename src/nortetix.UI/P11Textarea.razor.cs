@@ -27,7 +27,7 @@ namespace nortetix.UI
         // Internal calculated properties for CSS classes and attributes
         protected string CalculatedContainerCssClass { get; set; } = string.Empty;
         protected string CalculatedInputCssClass { get; set; } = string.Empty;
-        protected Dictionary<string, object> AdditionalAttributesExceptClass { get; set; } = null!;
+        protected Dictionary<string, object> ContainerAttributes { get; set; } = null!;
         protected Dictionary<string, object> InputAttributes { get; set; } = null!;
 
         // Private fields for EditContext/ValidationFor association
@@ -150,7 +150,7 @@ namespace nortetix.UI
             {
                 // Container attributes - only the caller's id, which the textarea leaves to it;
                 // every other attribute goes on the textarea alone, so none is doubled
-                AdditionalAttributesExceptClass = AdditionalAttributes
+                ContainerAttributes = AdditionalAttributes
                     .Where(attr => attr.Key.Equals("id", StringComparison.OrdinalIgnoreCase))
                     .ToDictionary(attr => attr.Key, attr => attr.Value);
 
@@ -168,7 +168,7 @@ namespace nortetix.UI
             }
             else
             {
-                AdditionalAttributesExceptClass = null;
+                ContainerAttributes = null;
                 InputAttributes = null;
             }
         }
@@ -254,7 +254,7 @@ namespace nortetix.UI
         {
             builder.OpenElement(0, "div");
             builder.AddAttribute(1, "class", CalculatedContainerCssClass);
-            builder.AddMultipleAttributes(2, AdditionalAttributesExceptClass);
+            builder.AddMultipleAttributes(2, ContainerAttributes);
 
             if (!string.IsNullOrWhiteSpace(Label))
             {
@@ -272,7 +272,7 @@ namespace nortetix.UI
             builder.AddAttribute(11, "placeholder", Placeholder);
             // A null MaxLength is passed as a null value, and Blazor leaves a null attribute out
             // of the rendered markup.
-            builder.AddAttribute(12, "maxlength", (object)MaxLength);
+            builder.AddAttribute(12, "maxlength", MaxLength);
             builder.AddMultipleAttributes(13, InputAttributes);
             builder.AddAttribute(14, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, OnChangeInternal));
             builder.AddAttribute(15, "onfocus", EventCallback.Factory.Create<FocusEventArgs>(this, OnFocusInternal));

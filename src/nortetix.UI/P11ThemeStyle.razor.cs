@@ -13,21 +13,18 @@ namespace nortetix.UI
     public class P11ThemeStyle : ComponentBase, IDisposable
     {
         [Inject]
-        protected IThemeService _themeService { get; set; } = null!;
-
-        [Inject]
         private IThemeService ThemeService { get; set; } = null!;
 
         protected override void OnInitialized()
         {
             // Re-renders whenever the theme changes; Dispose removes the handler so the service
             // does not keep this component alive.
-            _themeService.OnChange += StateHasChanged;
+            ThemeService.OnChange += StateHasChanged;
         }
 
         public void Dispose()
         {
-            _themeService.OnChange -= StateHasChanged;
+            ThemeService.OnChange -= StateHasChanged;
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)

@@ -20,7 +20,7 @@ namespace nortetix.UI
         protected readonly string _elementId = Guid.NewGuid().ToString("N");
         private FieldIdentifier? _fieldIdentifier;
         protected StringBuilder _configurationErrorMessages = new StringBuilder();
-        protected Dictionary<string, object> AdditionalAttributesExceptClass;
+        protected Dictionary<string, object> ContainerAttributes;
         protected Dictionary<string, object> InputAttributes;
 
         /// <summary>
@@ -154,7 +154,7 @@ namespace nortetix.UI
         /// </summary>
         private void ExtractAdditionalAttributes()
         {
-            AdditionalAttributesExceptClass = new Dictionary<string, object>();
+            ContainerAttributes = new Dictionary<string, object>();
             InputAttributes = new Dictionary<string, object>();
 
             if (AdditionalAttributes != null)
@@ -168,7 +168,7 @@ namespace nortetix.UI
                     // id; every other attribute goes on the input alone, so none is doubled.
                     if (key.Equals("id", StringComparison.OrdinalIgnoreCase))
                     {
-                        AdditionalAttributesExceptClass[key] = value;
+                        ContainerAttributes[key] = value;
                     }
 
                     // Diese Attribute werden explizit im Input-Element festgelegt
@@ -313,9 +313,8 @@ namespace nortetix.UI
                 // an empty string.
                 return ts.ToString("hh\\:mm", System.Globalization.CultureInfo.InvariantCulture);
             }
-            catch (FormatException ex)
+            catch (FormatException)
             {
-                _ = ex; // Discard unused variable
                 return string.Empty;
             }
         }
@@ -329,7 +328,7 @@ namespace nortetix.UI
             // Hauptcontainer
             __builder.OpenElement(0, "div");
             __builder.AddAttribute(1, "class", CalculatedContainerCssClass);
-            __builder.AddMultipleAttributes(2, AdditionalAttributesExceptClass);
+            __builder.AddMultipleAttributes(2, ContainerAttributes);
 
             if (!string.IsNullOrWhiteSpace(Label))
             {

@@ -1,5 +1,3 @@
-// --- P11Toast.razor.cs ---
-
 using System.Diagnostics.CodeAnalysis;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
