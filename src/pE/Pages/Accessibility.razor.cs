@@ -85,7 +85,7 @@ public partial class Accessibility : ComponentBase, IDisposable
     #endregion OnParameterSet
 
 
-    #region MyRegion
+    #region HandleStateChange
     private void HandleStateChange()
     {
         // The language event may be raised outside the renderer's context. InvokeAsync marshals
@@ -93,7 +93,7 @@ public partial class Accessibility : ComponentBase, IDisposable
         InvokeAsync(StateHasChanged);
         _appState.Log("[Blazor Accessibility.razor] HandleStateChange, _appState.T(Save)", AppLogLevel.Log, _appState.T("Save"), false);
     }
-    #endregion MyRegion
+    #endregion HandleStateChange
 
 
     private async Task OnSaveAccessibility()
@@ -140,7 +140,7 @@ public partial class Accessibility : ComponentBase, IDisposable
             if (_appState.AccessibilityConfig.SelectedFontWeight != null)
             {
                 string json = JsonSerializer.Serialize(_appState.AccessibilityConfig.SelectedFontWeight, JsonContext.Default.FontWeightModel);
-                await _platform.SetAsync($"{_globalState.LocalStorage.fontweigh}{Appl.ApplicationName}", json);
+                await _platform.SetAsync($"{_globalState.LocalStorage.fontweight}{Appl.ApplicationName}", json);
             }
 
             // Spacing, line height and theme mode are written on every save, even when unchanged.

@@ -41,17 +41,16 @@ namespace pE.Pages
                 return;
             }
 
-            // Items are keyed by LocaleCodes, so _selectedLanguage holds a locale code such as
+            // Items are keyed by LocaleCode, so _selectedLanguage holds a locale code such as
             // "EN", not the display name.
-            Expression<Func<LanguagesModel, string>> itemValueExpression = p => p.LocaleCodes;
+            Expression<Func<LanguagesModel, string>> itemValueExpression = p => p.LocaleCode;
             Expression<Func<LanguagesModel, string>> itemTextExpression = p => p.Language;
             Expression<Func<string>> valueExpression = () => _selectedLanguage;
-            IEnumerable<LanguagesModel> items = _languages;
 
             builder.OpenComponent<P11Select<LanguagesModel, string>>(0);
-            builder.AddComponentParameter(1, "Id", "fruitSelect");
+            builder.AddComponentParameter(1, "Id", "languageSelect");
             builder.AddComponentParameter(2, "OnChanged", EventCallback.Factory.Create<string>(this, value => OnChangedLanguage(value)));
-            builder.AddComponentParameter(3, "Items", items);
+            builder.AddComponentParameter(3, "Items", _languages);
             builder.AddComponentParameter(4, "ItemValueExpression", itemValueExpression);
             builder.AddComponentParameter(5, "ItemTextExpression", itemTextExpression);
             builder.AddComponentParameter(6, "PlaceholderText", _appState.T("Languages"));
@@ -80,7 +79,7 @@ namespace pE.Pages
                 _languages = new List<LanguagesModel>();
                 foreach (var locale in TranslationLanguages.AvailableLanguages)
                 {
-                    _languages.Add(new LanguagesModel { LocaleCodes = locale.Key, Language = locale.Value });
+                    _languages.Add(new LanguagesModel { LocaleCode = locale.Key, Language = locale.Value });
                 }
             }
             catch (Exception ex)

@@ -5,6 +5,6 @@ namespace pE.Blazor.LanguageSelector;
 /// </summary>
 public class LanguagesModel
 {
-    public string LocaleCodes { get; set; } = string.Empty;
+    public string LocaleCode { get; set; } = string.Empty;
     public string Language { get; set; } = string.Empty;
 }

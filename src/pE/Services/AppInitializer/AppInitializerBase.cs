@@ -38,7 +38,7 @@ public class AppInitializerBase(IServiceProvider serviceProvider) : IAppInitiali
         // Written by the Accessibility page; the numbers with the culture's decimal separator.
         config.SelectedFontFamily = await GetStoredAsync(keys.fontfamily) ?? config.SelectedFontFamily;
         config.SelectedFontSize = ParseJson(await GetStoredAsync(keys.fontsize), JsonContext.Default.FontSizeModel) ?? config.SelectedFontSize;
-        config.SelectedFontWeight = ParseJson(await GetStoredAsync(keys.fontweigh), JsonContext.Default.FontWeightModel) ?? config.SelectedFontWeight;
+        config.SelectedFontWeight = ParseJson(await GetStoredAsync(keys.fontweight), JsonContext.Default.FontWeightModel) ?? config.SelectedFontWeight;
         config.SelectedSpacingValue = ParseNumber(await GetStoredAsync(keys.fontspacing)) ?? config.SelectedSpacingValue;
         config.SelectedLineHeightValue = ParseNumber(await GetStoredAsync(keys.fontlineheight)) ?? config.SelectedLineHeightValue;
         config.IsActivatedMonochrome = await GetStoredAsync(keys.thememode) == nameof(THEMEMODE.MONOCHROME);

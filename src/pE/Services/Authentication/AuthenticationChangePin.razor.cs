@@ -279,13 +279,13 @@ namespace pE.Services.Authentication
                         {
                             // 1.2 Peppers up temp values for pin
                             peppers.ApplicationNamePepper = await aes.DecryptPepperAsync("");
-                            peppers.PasHash = await aes.HashCredentialsAsync(Model.Password, Model.Account, peppers.ApplicationNamePepper); ;
+                            peppers.PasHash = await aes.HashCredentialsAsync(Model.Password, Model.Account, peppers.ApplicationNamePepper);
                             peppers.AccountHash = await aes.HashUsernameAsync(Model.Account, peppers.ApplicationNamePepper);
                             // The PIN pepper is derived from the password hash, the application
                             // name and the account hash. A changed password or account therefore
                             // yields a different pepper, and PINs saved under the old pepper can
                             // no longer be read with it.
-                            string dynamicPepper = await aes.GenerateDeterministicPepperAsync($"{"dynamicpepper"}: {peppers.PasHash} {Appl.ApplicationName} {peppers.AccountHash}");
+                            string dynamicPepper = await aes.GenerateDeterministicPepperAsync($"dynamicpepper: {peppers.PasHash} {Appl.ApplicationName} {peppers.AccountHash}");
                             byte[] pepperPin = await aes.DecryptPepperAsync(dynamicPepper);
 
                             // 1.3 Get local Pin Cookie

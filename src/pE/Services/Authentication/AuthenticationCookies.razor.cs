@@ -187,18 +187,18 @@ namespace pE.Services.Authentication
             {
                 object? cookiename = localStorage.GetValue(_localStorageModel);
 
-                var cookie = await _platform.GetAsync((string)$"{cookiename}{Appl.ApplicationName}");
+                var cookie = await _platform.GetAsync($"{cookiename}{Appl.ApplicationName}");
                 if (cookie is not null && string.IsNullOrEmpty(cookie.out_err) && string.IsNullOrEmpty(cookie.out_value_str) is false && cookies is not null && cookiename is not null)
                 {
                     // The realm key value is masked with six asterisks. This both hides it and
                     // keeps it out of single and bulk deletion.
                     if(cookiename.ToString() == _localStorageModel.realmkey)
                     {
-                        cookies.Add((string)$"{cookiename}{Appl.ApplicationName}", "******");
+                        cookies.Add($"{cookiename}{Appl.ApplicationName}", "******");
                     }
                     else
                     {
-                        cookies.Add((string)$"{cookiename}{Appl.ApplicationName}", cookie.out_value_str);
+                        cookies.Add($"{cookiename}{Appl.ApplicationName}", cookie.out_value_str);
                     }
                 }
             }

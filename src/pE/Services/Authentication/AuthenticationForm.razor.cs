@@ -3,10 +3,8 @@ using nortetix.UI.Services;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
-using nortetix.UI;
 using System.Reflection;
 using Microsoft.Extensions.DependencyInjection;
-using nortetix.UI.Services;
 using pE;
 using pE.Services;
 using pE.Services.AppState;
@@ -65,7 +63,7 @@ namespace pE.Services.Authentication
         /// delete handlers log out through this one. It stays null until that fragment has
         /// rendered, and while it is null the handlers skip their logout step.
         /// </summary>
-        private AuthenticationLogout logoutComponent;
+        private AuthenticationLogout _gdprLogoutComponent;
         /// <summary>
         /// Holds the visible logout button in the action section, which carries CookiesToClear and
         /// NavigateTo. Only the cookie deletion flow logs out through this one.
@@ -420,7 +418,7 @@ namespace pE.Services.Authentication
             builder.OpenComponent<AuthenticationLogout>(123);
             builder.AddComponentParameter(124, "IsButtonHidden", true);
             builder.AddComponentParameter(125, "UseNativeFeatures", _appState.IsNativeApp.GetValueOrDefault());
-            builder.AddComponentReferenceCapture(126, value => logoutComponent = (AuthenticationLogout)value);
+            builder.AddComponentReferenceCapture(126, value => _gdprLogoutComponent = (AuthenticationLogout)value);
             builder.CloseComponent();
         }
 
@@ -467,11 +465,11 @@ namespace pE.Services.Authentication
                         await _messageBoxService.ShowOkAsync(_appState.T("Error"), _appState.T(Appl.DefaultErrorText) + " " + result_delete.out_err, DialogPurpose.Critical, "Ok");
                     }
 
-                    if (logoutComponent != null)
+                    if (_gdprLogoutComponent != null)
                     {
                         await Task.Delay(30);
                         await _appState.Log($"TriggerLogoutAsync", AppLogLevel.Log);
-                        await logoutComponent.TriggerLogoutAsync();
+                        await _gdprLogoutComponent.TriggerLogoutAsync();
                     }
                     break;
 
@@ -536,14 +534,14 @@ namespace pE.Services.Authentication
                             // The storage location is persisted first and the in-memory state
                             // updated second, so both read cloud before the logout runs. Both
                             // steps run only when the hidden logout component has been captured.
-                            if (logoutComponent != null)
+                            if (_gdprLogoutComponent != null)
                             {
                                 await Task.Delay(30);
-                                await _platform.SetAsync(Appl.StorageLocation, "1"); // Set it to cloud, because for the user, the local data is also in the cloud if he is using the cloud with offline capability
+                                await _platform.SetAsync(Appl.StorageLocation, ((int)STORAGE_LOCATION.CLOUD).ToString()); // Set it to cloud, because for the user, the local data is also in the cloud if he is using the cloud with offline capability
                                 _appState.UpdateStorageLocation(STORAGE_LOCATION.CLOUD);
                                 await Task.Delay(30);
                                 await _appState.Log($"TriggerLogoutAsync", AppLogLevel.Log);
-                                await logoutComponent.TriggerLogoutAsync();
+                                await _gdprLogoutComponent.TriggerLogoutAsync();
                             }
                             break;
 
@@ -603,11 +601,11 @@ namespace pE.Services.Authentication
                             // above, so only this warning appears.
                             if (resultDeleteDB != null && resultDeleteDB.out_value_bool)
                             {
-                                if (logoutComponent != null)
+                                if (_gdprLogoutComponent != null)
                                 {
                                     await Task.Delay(30);
                                     await _appState.Log($"TriggerLogoutAsync", AppLogLevel.Log);
-                                    await logoutComponent.TriggerLogoutAsync();
+                                    await _gdprLogoutComponent.TriggerLogoutAsync();
                                 }
                             }
                             else
@@ -685,11 +683,11 @@ namespace pE.Services.Authentication
                             await _messageBoxService.ShowOkAsync(_appState.T("Error"), _appState.T(Appl.DefaultErrorText) + " " + result_delete.out_err, DialogPurpose.Critical, "Ok");
                         }
 
-                        if (logoutComponent != null)
+                        if (_gdprLogoutComponent != null)
                         {
                             await Task.Delay(30);
                             await _appState.Log($"TriggerLogoutAsync", AppLogLevel.Log);
-                            await logoutComponent.TriggerLogoutAsync();
+                            await _gdprLogoutComponent.TriggerLogoutAsync();
                         }
                     }
                     else

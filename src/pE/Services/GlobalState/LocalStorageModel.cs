@@ -11,7 +11,7 @@ public class LocalStorageModel
     public string ltrrtl = "ltrrtl";
     public string fontfamily = "fontfamily";
     public string fontsize = "fontsize";
-    public string fontweigh = "fontweight";
+    public string fontweight = "fontweight";
     public string fontspacing = "fontspacing";
     public string fontlineheight = "fontlineheight";
     public string thememode = "thememode";

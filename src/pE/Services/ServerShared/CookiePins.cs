@@ -71,7 +71,7 @@ public static class CookiePins
     /// <summary>The PIN pepper exactly as AuthenticationChangePin derives it when it writes an entry.</summary>
     private static async Task<byte[]> PinPepperAsync(ISecurityServer aes, PepperClientInfo peppers)
     {
-        string dynamicPepper = await aes.GenerateDeterministicPepperAsync($"{"dynamicpepper"}: {peppers.PasHash} {Appl.ApplicationName} {peppers.AccountHash}");
+        string dynamicPepper = await aes.GenerateDeterministicPepperAsync($"dynamicpepper: {peppers.PasHash} {Appl.ApplicationName} {peppers.AccountHash}");
         return await aes.DecryptPepperAsync(dynamicPepper);
     }
 }

@@ -368,7 +368,7 @@ public class CaseHandler(ITableStore store)
 
     private static long NextId(JsonArray rows) => rows.Count == 0 ? 1 : Rows(rows).Max(r => Long(Str(r, "ID"))) + 1;
 
-    private static JsonArray ToArray(IEnumerable<JsonObject> rows) => new(rows.Select(r => (JsonNode)(r.Parent == null ? r : r.DeepClone())).ToArray());
+    private static JsonArray ToArray(IEnumerable<JsonObject> rows) => new(rows.Select(r => r.Parent == null ? r : r.DeepClone()).ToArray());
 
     private static bool Contains(string value, string text) => value.Contains(text, StringComparison.OrdinalIgnoreCase);
 
