@@ -18,7 +18,6 @@ namespace mireRa.Shared.Layout {
         [Inject] private IJSRuntime JS { get; set; } = null!;
         [Inject] private IPlatform _platform { get; set; } = null!;
         [Inject] private IToastService? _toastService { get; set; }
-        [Inject] private NavigationManager _navigationManager { get; set; } = null!;
         [Inject] private IThemeService ThemeService { get; set; } = null!;
         [Inject] private IAppState _appState { get; set; } = null!;
         private DotNetObjectReference<MainLayout>? _dotNetRef;
@@ -52,7 +51,7 @@ namespace mireRa.Shared.Layout {
                 { "--nortetix-height-footer-fix", $"{footerHeightFix}px" }
             });
 
-            _appState.Log($"[MainLayout OnAfterRenderAsync] _currentPlatform: {_currentPlatform}, is native: {_isNative}");
+            _appState.Log($"[MainLayout OnInitialized] _currentPlatform: {_currentPlatform}, is native: {_isNative}");
         }
 
         protected override async Task OnAfterRenderAsync(bool firstRender) {
@@ -111,7 +110,7 @@ namespace mireRa.Shared.Layout {
                 if (canGoBack) {
                     await _platform.NavigateBackAsync();
                 } else {
-                    _navigationManager.NavigateTo("/");
+                    Navigation.NavigateTo("/");
                 }
                 _lastBackPressTime = null;
                 return;

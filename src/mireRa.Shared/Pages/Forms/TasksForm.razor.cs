@@ -125,7 +125,7 @@ namespace mireRa.Shared.Pages.Forms
 
             builder.OpenComponent<P11Button>(27);
             builder.AddComponentParameter(28, "Text", _appState.T("Cancel"));
-            builder.AddComponentParameter(29, "ButtonVariant", (ButtonVariant?)ButtonVariant.Secondary);
+            builder.AddComponentParameter(29, "ButtonVariant", ButtonVariant.Secondary);
             builder.AddComponentParameter(30, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () =>
             {
                 _itemClone = (TasksModel)item.Clone();
@@ -138,7 +138,7 @@ namespace mireRa.Shared.Pages.Forms
                 builder.OpenComponent<P11Button>(31);
                 builder.AddComponentParameter(32, "Text", _appState.T("Delete"));
                 builder.AddComponentParameter(33, "IconClass", "bi bi-trash");
-                builder.AddComponentParameter(34, "ButtonVariant", (ButtonVariant?)ButtonVariant.Danger);
+                builder.AddComponentParameter(34, "ButtonVariant", ButtonVariant.Danger);
                 builder.AddComponentParameter(35, "IsDisabled", IsNewItem);
                 builder.AddComponentParameter(36, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnClickDelete.InvokeAsync(_itemClone)));
                 builder.CloseComponent();

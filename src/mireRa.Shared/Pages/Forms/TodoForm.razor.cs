@@ -104,7 +104,7 @@ namespace mireRa.Shared.Pages.Forms
         /// Maps a stored category color to its category. These keys must match the option values in
         /// CreateCategoryButtonRadio and the ranks in Sorting.
         /// </summary>
-        private readonly Dictionary<string, TODO_CATEGORY> _colorToButtonName = new()
+        private readonly Dictionary<string, TODO_CATEGORY> _colorToCategory = new()
         {
             { "#fce8e8", TODO_CATEGORY.Urgent },
             { "#faf6d4", TODO_CATEGORY.Pending },
@@ -158,7 +158,7 @@ namespace mireRa.Shared.Pages.Forms
                 __builder2.AddComponentParameter(10, "Value", "all");
                 __builder2.AddComponentParameter(11, "IconClass", "bi bi-stack");
                 __builder2.AddComponentParameter(12, "Text", isMobile ? null : _appState.T("All"));
-                __builder2.AddComponentParameter(13, "Variant", (ButtonVariant?)ButtonVariant.Primary);
+                __builder2.AddComponentParameter(13, "Variant", ButtonVariant.Primary);
                 __builder2.AddComponentParameter(14, "CssClass", "flex-fill");
                 __builder2.CloseComponent();
 
@@ -167,7 +167,7 @@ namespace mireRa.Shared.Pages.Forms
                 __builder2.AddComponentParameter(17, "Value", "#fce8e8");
                 __builder2.AddComponentParameter(18, "IconClass", "bi bi-exclamation-triangle");
                 __builder2.AddComponentParameter(19, "Text", isMobile ? null : _appState.T("Urgent"));
-                __builder2.AddComponentParameter(20, "Variant", (ButtonVariant?)ButtonVariant.Danger);
+                __builder2.AddComponentParameter(20, "Variant", ButtonVariant.Danger);
                 __builder2.AddComponentParameter(21, "CssClass", "flex-fill");
                 __builder2.CloseComponent();
 
@@ -176,7 +176,7 @@ namespace mireRa.Shared.Pages.Forms
                 __builder2.AddComponentParameter(24, "Value", "#faf6d4");
                 __builder2.AddComponentParameter(25, "IconClass", "bi bi-clock");
                 __builder2.AddComponentParameter(26, "Text", isMobile ? null : _appState.T("Pending"));
-                __builder2.AddComponentParameter(27, "Variant", (ButtonVariant?)ButtonVariant.Warning);
+                __builder2.AddComponentParameter(27, "Variant", ButtonVariant.Warning);
                 __builder2.AddComponentParameter(28, "CssClass", "flex-fill");
                 __builder2.CloseComponent();
 
@@ -185,7 +185,7 @@ namespace mireRa.Shared.Pages.Forms
                 __builder2.AddComponentParameter(31, "Value", "#e1f5e1");
                 __builder2.AddComponentParameter(32, "IconClass", "bi bi-question-diamond");
                 __builder2.AddComponentParameter(33, "Text", isMobile ? null : _appState.T("Optional"));
-                __builder2.AddComponentParameter(34, "Variant", (ButtonVariant?)ButtonVariant.Success);
+                __builder2.AddComponentParameter(34, "Variant", ButtonVariant.Success);
                 __builder2.AddComponentParameter(35, "CssClass", "flex-fill");
                 __builder2.CloseComponent();
 
@@ -194,7 +194,7 @@ namespace mireRa.Shared.Pages.Forms
                 __builder2.AddComponentParameter(38, "Value", "#dededc");
                 __builder2.AddComponentParameter(39, "IconClass", "bi bi-folder-symlink");
                 __builder2.AddComponentParameter(40, "Text", isMobile ? null : _appState.T("Other"));
-                __builder2.AddComponentParameter(41, "Variant", (ButtonVariant?)ButtonVariant.Dark);
+                __builder2.AddComponentParameter(41, "Variant", ButtonVariant.Dark);
                 __builder2.AddComponentParameter(42, "CssClass", "flex-fill");
                 __builder2.CloseComponent();
             }));
@@ -224,7 +224,7 @@ namespace mireRa.Shared.Pages.Forms
                 __builder2.AddComponentParameter(9, "Value", ORDER_BY.Todo);
                 __builder2.AddComponentParameter(10, "IconClass", "bi bi-list-check");
                 __builder2.AddComponentParameter(11, "Text", isMobile ? null : _appState.T("Todo"));
-                __builder2.AddComponentParameter(12, "Variant", (ButtonVariant?)ButtonVariant.Dark);
+                __builder2.AddComponentParameter(12, "Variant", ButtonVariant.Dark);
                 __builder2.AddComponentParameter(13, "style", isMobile ? null : "width: 120px;");
                 __builder2.CloseComponent();
 
@@ -233,7 +233,7 @@ namespace mireRa.Shared.Pages.Forms
                 __builder2.AddComponentParameter(16, "Value", ORDER_BY.Category);
                 __builder2.AddComponentParameter(17, "IconClass", "bi bi-tags");
                 __builder2.AddComponentParameter(18, "Text", isMobile ? null : _appState.T("Category"));
-                __builder2.AddComponentParameter(19, "Variant", (ButtonVariant?)ButtonVariant.Dark);
+                __builder2.AddComponentParameter(19, "Variant", ButtonVariant.Dark);
                 __builder2.AddComponentParameter(20, "style", isMobile ? null : "width: 120px;");
                 __builder2.CloseComponent();
 
@@ -242,7 +242,7 @@ namespace mireRa.Shared.Pages.Forms
                 __builder2.AddComponentParameter(23, "Value", ORDER_BY.Creation);
                 __builder2.AddComponentParameter(24, "IconClass", "bi bi-calendar3");
                 __builder2.AddComponentParameter(25, "Text", isMobile ? null : _appState.T("Creation"));
-                __builder2.AddComponentParameter(26, "Variant", (ButtonVariant?)ButtonVariant.Dark);
+                __builder2.AddComponentParameter(26, "Variant", ButtonVariant.Dark);
                 __builder2.AddComponentParameter(27, "style", isMobile ? null : "width: 120px;");
                 __builder2.CloseComponent();
 
@@ -251,7 +251,7 @@ namespace mireRa.Shared.Pages.Forms
                 __builder2.AddComponentParameter(30, "Value", ORDER_BY.Notification);
                 __builder2.AddComponentParameter(31, "IconClass", "bi bi-bell");
                 __builder2.AddComponentParameter(32, "Text", isMobile ? null : _appState.T("Notify"));
-                __builder2.AddComponentParameter(33, "Variant", (ButtonVariant?)ButtonVariant.Dark);
+                __builder2.AddComponentParameter(33, "Variant", ButtonVariant.Dark);
                 __builder2.AddComponentParameter(34, "style", isMobile ? null : "width: 120px;");
                 __builder2.CloseComponent();
             }));
@@ -288,7 +288,7 @@ namespace mireRa.Shared.Pages.Forms
                     __builder.AddComponentParameter(8, "CssClass", "input-group-text h-75");
                     __builder.AddComponentParameter(9, "AriaLabel", _appState!.T("Clear"));
                     __builder.AddComponentParameter(10, "Title", _appState.T("Clear"));
-                    __builder.AddComponentParameter(11, "ButtonVariant", (ButtonVariant?)ButtonVariant.Light);
+                    __builder.AddComponentParameter(11, "ButtonVariant", ButtonVariant.Light);
                     __builder.CloseComponent();
 
                     __builder.OpenComponent<P11Input<string>>(12);
@@ -315,7 +315,7 @@ namespace mireRa.Shared.Pages.Forms
                     __builder.AddComponentParameter(23, "AriaLabel", _appState.T("Search"));
                     __builder.AddComponentParameter(24, "CssClass", "input-group-text h-75");
                     __builder.AddComponentParameter(25, "Title", _appState.T("Search"));
-                    __builder.AddComponentParameter(26, "ButtonVariant", (ButtonVariant?)ButtonVariant.Light);
+                    __builder.AddComponentParameter(26, "ButtonVariant", ButtonVariant.Light);
                     __builder.CloseComponent();
 
                     __builder.CloseElement();
@@ -418,7 +418,7 @@ namespace mireRa.Shared.Pages.Forms
                     {
                         // An unknown color leaves category at its default value, so the icon
                         // switch below may draw no icon or the icon of the first enum member.
-                        _colorToButtonName.TryGetValue(item.CategoryColor, out TODO_CATEGORY category);
+                        _colorToCategory.TryGetValue(item.CategoryColor, out TODO_CATEGORY category);
 
                         __builder2.OpenComponent<P11AccordionPanel>(73);
                         __builder2.AddComponentParameter(74, "ToggleButtonPosition", IconPosition.Left);
@@ -458,7 +458,7 @@ namespace mireRa.Shared.Pages.Forms
                                 __builder3.AddComponentParameter(89, "IconClass", "bi bi-cloud-download fs-5 text-danger");
                                 __builder3.AddComponentParameter(90, "AriaLabel", _appState.T("Download from cloud"));
                                 __builder3.AddComponentParameter(91, "Title", _appState.T("Download from cloud"));
-                                __builder3.AddComponentParameter(92, "ButtonVariant", (ButtonVariant?)ButtonVariant.None);
+                                __builder3.AddComponentParameter(92, "ButtonVariant", ButtonVariant.None);
                                 __builder3.CloseComponent();
                             }
 
@@ -470,7 +470,7 @@ namespace mireRa.Shared.Pages.Forms
                                 __builder3.AddComponentParameter(96, "IconClass", "bi bi-box-arrow-up fs-5 text-danger");
                                 __builder3.AddComponentParameter(97, "AriaLabel", _appState.T("Upload to the cloud"));
                                 __builder3.AddComponentParameter(98, "Title", _appState.T("Upload to the cloud"));
-                                __builder3.AddComponentParameter(99, "ButtonVariant", (ButtonVariant?)ButtonVariant.None);
+                                __builder3.AddComponentParameter(99, "ButtonVariant", ButtonVariant.None);
                                 __builder3.CloseComponent();
                             }
 
@@ -505,7 +505,7 @@ namespace mireRa.Shared.Pages.Forms
                             __builder3.AddComponentParameter(104, "AriaLabel", _appState.T("Add task"));
                             __builder3.AddComponentParameter(105, "Title", _appState.T("Add task"));
                             __builder3.AddComponentParameter(106, "IsDisabled", LockByAddNewTodo || item.Int__MigrationToSqLite || item.Int__MigrationToMSSQL || item.Int__IsSharingFrom);
-                            __builder3.AddComponentParameter(107, "ButtonVariant", (ButtonVariant?)ButtonVariant.Light);
+                            __builder3.AddComponentParameter(107, "ButtonVariant", ButtonVariant.Light);
                             __builder3.CloseComponent();
 
                             __builder3.OpenComponent<P11Button>(108);
@@ -525,7 +525,7 @@ namespace mireRa.Shared.Pages.Forms
                             __builder3.AddComponentParameter(112, "IconClass", "bi bi-pencil-square fs-5");
                             __builder3.AddComponentParameter(113, "AriaLabel", _appState.T("Edit todo"));
                             __builder3.AddComponentParameter(114, "Title", _appState.T("Edit todo"));
-                            __builder3.AddComponentParameter(115, "ButtonVariant", (ButtonVariant?)ButtonVariant.Light);
+                            __builder3.AddComponentParameter(115, "ButtonVariant", ButtonVariant.Light);
                             __builder3.CloseComponent();
 
                             // Sharing needs a connection, so the button is only rendered while
@@ -546,7 +546,7 @@ namespace mireRa.Shared.Pages.Forms
                                 __builder3.AddComponentParameter(120, "IconClass", "bi bi-share fs-5");
                                 __builder3.AddComponentParameter(121, "AriaLabel", _appState.T("Sharing todo"));
                                 __builder3.AddComponentParameter(122, "Title", _appState.T("Sharing todo"));
-                                __builder3.AddComponentParameter(123, "ButtonVariant", (ButtonVariant?)ButtonVariant.Light);
+                                __builder3.AddComponentParameter(123, "ButtonVariant", ButtonVariant.Light);
                                 __builder3.CloseComponent();
                             }
 
@@ -742,7 +742,7 @@ namespace mireRa.Shared.Pages.Forms
 
                                     __builder3.OpenComponent<P11AccordionPanel>(191);
                                     __builder3.AddComponentParameter(192, "ToggleButtonPosition", IconPosition.Right);
-                                    __builder3.AddComponentParameter(193, "LabelTypography", (LabelTypography?)LabelTypography.H3);
+                                    __builder3.AddComponentParameter(193, "LabelTypography", LabelTypography.H3);
                                     __builder3.AddComponentParameter(194, "ToggleButtonHide", item.Int__IsSharingFrom);
                                     __builder3.AddComponentParameter(195, "IsExpanded", item_sub.Int__isExpanded);
                                     __builder3.AddComponentParameter(196, "IsExpandedChanged", EventCallback.Factory.Create<bool>(this, (bool value) => { item_sub.Int__isExpanded = value; }));
@@ -762,7 +762,7 @@ namespace mireRa.Shared.Pages.Forms
                                             __builder4.AddComponentParameter(203, "IconClass", "bi bi-cloud-download fs-5 text-danger");
                                             __builder4.AddComponentParameter(204, "AriaLabel", _appState!.T("Download from cloud"));
                                             __builder4.AddComponentParameter(205, "Title", _appState.T("Download from cloud"));
-                                            __builder4.AddComponentParameter(206, "ButtonVariant", (ButtonVariant?)ButtonVariant.None);
+                                            __builder4.AddComponentParameter(206, "ButtonVariant", ButtonVariant.None);
                                             __builder4.CloseComponent();
                                         }
 
@@ -774,7 +774,7 @@ namespace mireRa.Shared.Pages.Forms
                                             __builder4.AddComponentParameter(210, "IconClass", "bi bi-box-arrow-up fs-5 text-danger");
                                             __builder4.AddComponentParameter(211, "AriaLabel", _appState!.T("Upload to the cloud"));
                                             __builder4.AddComponentParameter(212, "Title", _appState.T("Upload to the cloud"));
-                                            __builder4.AddComponentParameter(213, "ButtonVariant", (ButtonVariant?)ButtonVariant.None);
+                                            __builder4.AddComponentParameter(213, "ButtonVariant", ButtonVariant.None);
                                             __builder4.CloseComponent();
                                         }
 
@@ -1056,14 +1056,12 @@ namespace mireRa.Shared.Pages.Forms
 
                     // The filter and total counts come from the first row. An empty list reports 0
                     // for both.
-                    var _recordCounts = new TodoCountModel
+                    _appState!.RecordCounts = new TodoCountModel
                     {
                         Top = List_todo.Count(),
                         CountFilter = List_todo.FirstOrDefault()?.Int__CountFilter ?? 0,
                         CountAll = List_todo.FirstOrDefault()?.Int__CountAll ?? 0
                     };
-
-                    _appState!.RecordCounts = _recordCounts;
                     await Sorting(OrderBy, SortingMode);
                 }
                 else
@@ -1267,7 +1265,7 @@ namespace mireRa.Shared.Pages.Forms
             }
             catch (Exception ex)
             {
-                await _messageBoxService!.ShowOkAsync(_appState!.T("Error"), _appState!.T("An unexpected error has occurred. Please contact support.") + _appState!.T("Info") + ": " + ErrorHelper.GetErrorContext(ex.Message));
+                await _messageBoxService!.ShowOkAsync(_appState!.T("Error"), _appState!.T(Appl.DefaultErrorText) + _appState!.T("Info") + ": " + ErrorHelper.GetErrorContext(ex.Message));
             }
         }
 
@@ -1397,7 +1395,7 @@ namespace mireRa.Shared.Pages.Forms
             }
             catch (Exception ex)
             {
-                await _messageBoxService!.ShowOkAsync(_appState!.T("Error"), _appState!.T("An unexpected error has occurred. Please contact support.") + _appState!.T("Info") + ": " + ErrorHelper.GetErrorContext(ex.Message));
+                await _messageBoxService!.ShowOkAsync(_appState!.T("Error"), _appState!.T(Appl.DefaultErrorText) + _appState!.T("Info") + ": " + ErrorHelper.GetErrorContext(ex.Message));
             }
         }
 
@@ -1694,9 +1692,7 @@ namespace mireRa.Shared.Pages.Forms
 
                     foreach (var itemtodotasks in list_tasksMig)
                     {
-                        ScalarModel? result = new ScalarModel();
-
-                        result = await _todoService!.ExistsTodo(itemtodotasks.itemtodo_mig, migtosqlite ? STORAGE_LOCATION.CloudToClient : STORAGE_LOCATION.ClientToCloud);
+                        ScalarModel? result = await _todoService!.ExistsTodo(itemtodotasks.itemtodo_mig, migtosqlite ? STORAGE_LOCATION.CloudToClient : STORAGE_LOCATION.ClientToCloud);
 
                         // The parent is saved only when ExistsTodo reports it missing at the
                         // target. Otherwise its result is used as the success check.

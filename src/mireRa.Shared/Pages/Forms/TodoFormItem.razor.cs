@@ -82,7 +82,7 @@ namespace mireRa.Shared.Pages.Forms
         /// The keys must match the strings written in ChangeButtonColor exactly. Otherwise the
         /// badge falls back to "???".
         /// </summary>
-        private readonly Dictionary<string, TODO_CATEGORY> _colorToButtonName = new Dictionary<string, TODO_CATEGORY>
+        private readonly Dictionary<string, TODO_CATEGORY> _colorToCategory = new Dictionary<string, TODO_CATEGORY>
         {
             { "#fce8e8", TODO_CATEGORY.Urgent },
             { "#faf6d4", TODO_CATEGORY.Pending },
@@ -139,7 +139,7 @@ namespace mireRa.Shared.Pages.Forms
                 content.AddComponentParameter(27, "AriaLabel", _appState!.T("Urgent"));
                 content.AddComponentParameter(28, "OnClick",
                     EventCallback.Factory.Create<MouseEventArgs>(this, () => ChangeButtonColor(TODO_CATEGORY.Urgent)));
-                content.AddComponentParameter(29, "ButtonVariant", (ButtonVariant?)_buttonColors[TODO_CATEGORY.Urgent]);
+                content.AddComponentParameter(29, "ButtonVariant", _buttonColors[TODO_CATEGORY.Urgent]);
                 content.CloseComponent();
 
                 content.OpenComponent<P11Button>(31);
@@ -147,7 +147,7 @@ namespace mireRa.Shared.Pages.Forms
                 content.AddComponentParameter(33, "AriaLabel", _appState!.T("Pending"));
                 content.AddComponentParameter(34, "OnClick",
                     EventCallback.Factory.Create<MouseEventArgs>(this, () => ChangeButtonColor(TODO_CATEGORY.Pending)));
-                content.AddComponentParameter(35, "ButtonVariant", (ButtonVariant?)_buttonColors[TODO_CATEGORY.Pending]);
+                content.AddComponentParameter(35, "ButtonVariant", _buttonColors[TODO_CATEGORY.Pending]);
                 content.CloseComponent();
 
                 content.OpenComponent<P11Button>(37);
@@ -155,7 +155,7 @@ namespace mireRa.Shared.Pages.Forms
                 content.AddComponentParameter(39, "AriaLabel", _appState!.T("Optional"));
                 content.AddComponentParameter(40, "OnClick",
                     EventCallback.Factory.Create<MouseEventArgs>(this, () => ChangeButtonColor(TODO_CATEGORY.Optional)));
-                content.AddComponentParameter(41, "ButtonVariant", (ButtonVariant?)_buttonColors[TODO_CATEGORY.Optional]);
+                content.AddComponentParameter(41, "ButtonVariant", _buttonColors[TODO_CATEGORY.Optional]);
                 content.CloseComponent();
 
                 content.OpenComponent<P11Button>(43);
@@ -163,7 +163,7 @@ namespace mireRa.Shared.Pages.Forms
                 content.AddComponentParameter(45, "AriaLabel", _appState!.T("Other"));
                 content.AddComponentParameter(46, "OnClick",
                     EventCallback.Factory.Create<MouseEventArgs>(this, () => ChangeButtonColor(TODO_CATEGORY.Other)));
-                content.AddComponentParameter(47, "ButtonVariant", (ButtonVariant?)_buttonColors[TODO_CATEGORY.Other]);
+                content.AddComponentParameter(47, "ButtonVariant", _buttonColors[TODO_CATEGORY.Other]);
                 content.CloseComponent();
 
                 content.CloseElement();
@@ -175,7 +175,7 @@ namespace mireRa.Shared.Pages.Forms
                 content.AddAttribute(53, "style", "line-height: 1; padding: 0.3em 0.5em;");
                 // The lookup is case-sensitive against the lower-case keys. A colour that is not
                 // in the table, or one stored with a different case, shows "???".
-                content.AddContent(54, _colorToButtonName.TryGetValue(Item.CategoryColor, out var category) ? category.ToString() : "???");
+                content.AddContent(54, _colorToCategory.TryGetValue(Item.CategoryColor, out var category) ? category.ToString() : "???");
                 content.CloseElement();
                 content.CloseElement();
 
@@ -262,7 +262,7 @@ namespace mireRa.Shared.Pages.Forms
                 content.AddComponentParameter(94, "IconClass", "bi bi-x");
                 content.AddComponentParameter(95, "AriaLabel", _appState!.T("Cancel todo"));
                 content.AddComponentParameter(96, "Title", _appState!.T("Cancel todo"));
-                content.AddComponentParameter(97, "ButtonVariant", (ButtonVariant?)ButtonVariant.Secondary);
+                content.AddComponentParameter(97, "ButtonVariant", ButtonVariant.Secondary);
                 content.CloseComponent();
 
                 // Delete is offered only for a stored entry (ID not 0) that is owned by this user
@@ -278,7 +278,7 @@ namespace mireRa.Shared.Pages.Forms
                     content.AddComponentParameter(103, "IconClass", "bi bi-trash3");
                     content.AddComponentParameter(104, "AriaLabel", _appState!.T("Delete todo"));
                     content.AddComponentParameter(105, "Title", _appState!.T("Delete todo"));
-                    content.AddComponentParameter(106, "ButtonVariant", (ButtonVariant?)ButtonVariant.Danger);
+                    content.AddComponentParameter(106, "ButtonVariant", ButtonVariant.Danger);
                     content.CloseComponent();
                     content.CloseElement();
                 }
@@ -294,7 +294,7 @@ namespace mireRa.Shared.Pages.Forms
                     content.AddComponentParameter(111, "IconClass", "bi bi-copy");
                     content.AddComponentParameter(112, "AriaLabel", _appState!.T("Copy todo"));
                     content.AddComponentParameter(113, "Title", _appState!.T("Copy todo"));
-                    content.AddComponentParameter(114, "ButtonVariant", (ButtonVariant?)ButtonVariant.Secondary);
+                    content.AddComponentParameter(114, "ButtonVariant", ButtonVariant.Secondary);
                     content.CloseComponent();
                     content.CloseElement();
                 }
@@ -397,11 +397,11 @@ namespace mireRa.Shared.Pages.Forms
 
                         if (scheduleNotification && item.RecordDateTimeUnix > nowUnixTimeSeconds)
                         {
-                            var roScalar = await _localNotification!.RequestNotificationPermissionAsync();
+                            var permission = await _localNotification!.RequestNotificationPermissionAsync();
 
                             // A permission result that is neither true nor false leaves the
                             // notification unscheduled and writes no log entry.
-                            if (roScalar.out_value_bool == true)
+                            if (permission.out_value_bool == true)
                             {
                                 // The time is checked again because the permission request can
                                 // wait on the user. A reminder that expired while the prompt was
@@ -411,7 +411,7 @@ namespace mireRa.Shared.Pages.Forms
                                     await _localNotification!.ScheduleNotification(item.UnixTS, item.DisplayName, item.Tasks, item.RecordDateTimeUI!.Value);
                                 }
                             }
-                            else if (roScalar.out_value_bool == false)
+                            else if (permission.out_value_bool == false)
                             {
                                 await _appState!.Log("Notification not scheduled: Permission denied.");
                             }

@@ -37,10 +37,8 @@ public class HelpExportImport : ComponentBase
 protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
 {
     __builder.OpenComponent<pE.Pages.Help>(0);
-    // TypeCheck<string> makes a change of Body's type fail at compile time instead of passing a
-    // wrong object as a parameter.
-    __builder.AddComponentParameter(1, "DocumentBody", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(Body));
-    __builder.AddComponentParameter(2, "Language", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(Language));
+    __builder.AddComponentParameter(1, "DocumentBody", Body);
+    __builder.AddComponentParameter(2, "Language", Language);
     __builder.CloseComponent();
 }
 

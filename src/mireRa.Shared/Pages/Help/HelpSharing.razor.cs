@@ -28,10 +28,9 @@ namespace mireRa.Shared.Pages.Help
             __builder.OpenComponent<pE.Pages.Help>(0);
             // Parameters are matched to the Help component by the string names "DocumentBody" and
             // "Language". If either is renamed there, the mismatch shows up only at render time,
-            // when Blazor cannot find the property. TypeCheck<string> only fixes the value's
-            // compile-time type.
-            __builder.AddComponentParameter(1, "DocumentBody", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(Body));
-            __builder.AddComponentParameter(2, "Language", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(Language));
+            // when Blazor cannot find the property.
+            __builder.AddComponentParameter(1, "DocumentBody", Body);
+            __builder.AddComponentParameter(2, "Language", Language);
             __builder.CloseComponent();
         }
         /// <summary>

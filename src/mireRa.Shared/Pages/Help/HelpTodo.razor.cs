@@ -5,7 +5,6 @@ using pE.Services.GlobalState;
 using pE.Services.Platform;
 using pE.Utility;
 using nortetix.UI.Services;
-using BAP = pE.Services.SqlClient.ScalarModel;
 
 namespace mireRa.Shared.Pages.Help;
 
@@ -66,24 +65,24 @@ public class HelpTodo : ComponentBase
 		// The key is the language key with Appl.ApplicationName appended. Whatever writes this
 		// setting must build the key the same way, or this read finds nothing and falls back to
 		// "EN".
-		var bAP = await _platform.GetAsync(_globalState.LocalStorage.language + Appl.ApplicationName);
+		var result = await _platform.GetAsync(_globalState.LocalStorage.language + Appl.ApplicationName);
 		// The stored value is accepted only if all three hold: a result came back, it carries no
 		// error text, and the value is non-empty. An empty value counts as "not set".
-		if (bAP is not null && string.IsNullOrEmpty(bAP.out_err) && !string.IsNullOrEmpty(bAP.out_value_str))
+		if (result is not null && string.IsNullOrEmpty(result.out_err) && !string.IsNullOrEmpty(result.out_value_str))
 		{
-		    Language = bAP.out_value_str;
+		    Language = result.out_value_str;
 		}
 		else
 		{
 		    // The user sees a message only when there is error text. A null result, or an empty
 		    // value without an error, falls back to "EN" silently.
-		    if (bAP is not null && !string.IsNullOrEmpty(bAP.out_err))
+		    if (result is not null && !string.IsNullOrEmpty(result.out_err))
 		    {
 			// The message box is awaited before the fallback is assigned and the body is built.
 			// The page text therefore appears only after this call returns.
 			await _messageBoxService.ShowOkAsync(
 			    _appState?.T("Error") ?? "Error",
-			    _appState?.T(Appl.DefaultErrorText) + " " + bAP.out_err);
+			    _appState?.T(Appl.DefaultErrorText) + " " + result.out_err);
 		    }
 		    // This fallback also covers the error case, so Language is never left blank once this
 		    // branch runs.

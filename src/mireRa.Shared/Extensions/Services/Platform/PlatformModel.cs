@@ -15,7 +15,6 @@ using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Web;
 using Extensions.Services.Platform;
 using pE.Utility;
-using nortetix.UI.Services;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.Forms;
 
